@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public enum Cinematic { Crash, Launch }

@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public enum PrizeMultiplier { ZeroX, OneX, TwoX, ThreeX }

@@ -1,0 +1,4 @@
+using UnityEngine;
+using PathologicalGames;
+
+public delegate void OnEndCallback();
