@@ -433,7 +433,7 @@ public class GUIHandling : MonoBehaviour
 
         m_CompleteQuestItems[0].GetComponentInChildren<MiniQuestItemHandler>().ThrowCheckmarkAnim(true); // play checkmark animation
 
-        if (LevelManager.Instance.m_LevelInfo[m_iQuestLevel].m_MiniQuestInfo[m_iQuestNumber[m_iCountDownQuestNum]].m_RewardType == RewardTypes.ePoints)
+        if (LevelManager.Instance.m_LevelInfo[m_iQuestLevel].m_MiniQuestInfo[m_iQuestNumber[m_iCountDownQuestNum]].m_RewardType == MiniQuestInfo.RewardType.Points)
             m_bCountDownPoints = true;
         else
             m_bCountDownGems = true;
@@ -451,7 +451,7 @@ public class GUIHandling : MonoBehaviour
 
         m_CompleteQuestItems[1].GetComponentInChildren<MiniQuestItemHandler>().ThrowCheckmarkAnim(true); // play checkmark animation
 
-        if (LevelManager.Instance.m_LevelInfo[m_iQuestLevel].m_MiniQuestInfo[m_iQuestNumber[m_iCountDownQuestNum]].m_RewardType == RewardTypes.ePoints)
+        if (LevelManager.Instance.m_LevelInfo[m_iQuestLevel].m_MiniQuestInfo[m_iQuestNumber[m_iCountDownQuestNum]].m_RewardType == MiniQuestInfo.RewardType.Points)
             m_bCountDownPoints = true;
         else
             m_bCountDownGems = true;
@@ -469,7 +469,7 @@ public class GUIHandling : MonoBehaviour
 
         m_CompleteQuestItems[2].GetComponentInChildren<MiniQuestItemHandler>().ThrowCheckmarkAnim(true); // play checkmark animation
 
-        if (LevelManager.Instance.m_LevelInfo[m_iQuestLevel].m_MiniQuestInfo[m_iQuestNumber[m_iCountDownQuestNum]].m_RewardType == RewardTypes.ePoints)
+        if (LevelManager.Instance.m_LevelInfo[m_iQuestLevel].m_MiniQuestInfo[m_iQuestNumber[m_iCountDownQuestNum]].m_RewardType == MiniQuestInfo.RewardType.Points)
             m_bCountDownPoints = true;
         else
             m_bCountDownGems = true;
@@ -761,21 +761,21 @@ public class GUIHandling : MonoBehaviour
             instructionQuest.m_Title.Text = levelInfo.m_sTitle;
             instructionQuest.m_Description.Text = levelInfo.m_sDescription;
             instructionQuest.m_Icon.SetTexture(levelInfo.m_Icon);
-            instructionQuest.m_RewardAmount.Text = levelInfo.m_iReward.ToString() + (levelInfo.m_RewardType == RewardTypes.ePoints ? " pts" : " gems");
+            instructionQuest.m_RewardAmount.Text = levelInfo.m_iReward.ToString() + (levelInfo.m_RewardType == MiniQuestInfo.RewardType.Points ? " pts" : " gems");
 
             MiniQuestItemHandler pauseQuest = m_PauseQuestItems[i].GetComponentInChildren<MiniQuestItemHandler>();
 
             pauseQuest.m_Title.Text = levelInfo.m_sTitle;
             pauseQuest.m_Description.Text = levelInfo.m_sDescription;
             pauseQuest.m_Icon.SetTexture(levelInfo.m_Icon);
-            pauseQuest.m_RewardAmount.Text = levelInfo.m_iReward.ToString() + (levelInfo.m_RewardType == RewardTypes.ePoints ? " pts" : " gems");
+            pauseQuest.m_RewardAmount.Text = levelInfo.m_iReward.ToString() + (levelInfo.m_RewardType == MiniQuestInfo.RewardType.Points ? " pts" : " gems");
 
             MiniQuestItemHandler completeQuest = m_CompleteQuestItems[i].GetComponentInChildren<MiniQuestItemHandler>();
 
             completeQuest.m_Title.Text = levelInfo.m_sTitle;
             completeQuest.m_Description.Text = levelInfo.m_sDescription;
             completeQuest.m_Icon.SetTexture(levelInfo.m_Icon);
-            completeQuest.m_RewardAmount.Text = levelInfo.m_iReward.ToString() + (levelInfo.m_RewardType == RewardTypes.ePoints ? " pts" : " gems");
+            completeQuest.m_RewardAmount.Text = levelInfo.m_iReward.ToString() + (levelInfo.m_RewardType == MiniQuestInfo.RewardType.Points ? " pts" : " gems");
 
             m_iQuestLevel = iLevel;
 
@@ -1551,7 +1551,7 @@ public class GUIHandling : MonoBehaviour
         m_MiniQuestNotifyDesc.Text = LevelManager.Instance.m_LevelInfo[level].m_MiniQuestInfo[quest].m_sDescription;
         m_MiniQuestNotifyTitle.Text = LevelManager.Instance.m_LevelInfo[level].m_MiniQuestInfo[quest].m_sTitle;
         m_MiniQuestNotifyReward.Text = LevelManager.Instance.m_LevelInfo[level].m_MiniQuestInfo[quest].m_iReward.ToString() +
-                            (LevelManager.Instance.m_LevelInfo[level].m_MiniQuestInfo[quest].m_RewardType == RewardTypes.ePoints ? " pts" : " gems");
+                            (LevelManager.Instance.m_LevelInfo[level].m_MiniQuestInfo[quest].m_RewardType == MiniQuestInfo.RewardType.Points ? " pts" : " gems");
         m_MiniQuestNotifyIcon.SetTexture(LevelManager.Instance.m_LevelInfo[level].m_MiniQuestInfo[quest].m_Icon);
         Invoke("DismissQuestNotification", 1.5f);
     }

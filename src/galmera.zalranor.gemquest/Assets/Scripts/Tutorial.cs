@@ -1,6 +1,9 @@
 using UnityEngine;
 using System.Collections;
 
+/// <summary>
+/// What phase of the tutorial level are we in?
+/// </summary>
 public enum TutorialPhase
 {
     Phase0_5ptItem,

@@ -18,7 +18,7 @@ public class MiniQuestItemHandler : GalmeraBehaviour
             
 			m_Title.Text = info.m_sTitle;
 			m_Description.Text = info.m_sDescription;
-			m_RewardAmount.Text = info.m_iReward.ToString() + ((info.m_RewardType == QuestRewardType.POINTS) ? " pts" : " gems");
+			m_RewardAmount.Text = info.m_iReward.ToString() + ((info.m_RewardType == MiniQuestInfo.RewardType.Points) ? " pts" : " gems");
 			m_Icon.SetTexture(info.m_Icon);
             RemoveCheckmarkAnim();
 		}

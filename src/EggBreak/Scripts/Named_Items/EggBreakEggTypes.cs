@@ -1,8 +1,0 @@
-public enum EggBreakEggTypes
-{
-    Item_5pt,
-    Item_10pt,
-    Item_25pt,
-    Item_50pt,
-    Item_100pt,
-}
