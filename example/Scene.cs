@@ -453,6 +453,7 @@ public static partial class GameScene
             Animate(Art(cinematic).gameObject, true, clips[i]);
             Source(cinematic, Clip("Audio/" + names[i], clips[i][0].length));
         }
+        Add<AnimationConnector>(ending.m_EndingCinematics[2]);
 
         GameObject mother = ending.m_EndingCinematics[3];
         GameObject wheel = Obj("PrizeWheel", mother, 0.4f, -0.1f, 0.5f);

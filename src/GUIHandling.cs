@@ -52,6 +52,10 @@ public class GUIHandling : MonoBehaviour
     int m_iLetterCount = 0;
     float m_fLetterPause = 0.02f;
 
+    // Elder reveal
+    public GameObject m_ElderReveal;
+    GameObject m_ElderRevealHolder;
+
     // Quest results variables
     int m_iCountDownQuestNum = -1;
     bool m_bUseLerp = false, m_bCountDownGems = false, m_bCountDownPoints = false;
@@ -1304,6 +1308,13 @@ public class GUIHandling : MonoBehaviour
             m_FuelBoostButton[i].SetState(1);
     }
 
+    void OnMenuItemEnded(GameObject item)
+    {
+        Ray ray = CameraHUD.m_Singleton.HUDWorldPointToRay(item.transform.position);
+        if (GameObject.Find("NogBag").GetComponent<ItemBag>().IsOverObject(ray))
+            OnItemInMenuBag();
+    }
+
     void StartGameAfterCrash()
     {
         LevelManager.Instance.StartLevel();
@@ -1580,6 +1591,17 @@ public class GUIHandling : MonoBehaviour
     void ResetMultiplier()
     {
         m_iMultiplierCount = 0;
+    }
+
+    void OnElderRevealLevel(int level)
+    {
+        m_ElderRevealHolder = GameObject.Instantiate(m_ElderReveal) as GameObject;
+        m_ElderRevealHolder.GetComponent<ElderReveal>().UpdateItems(level - 1);
+    }
+
+    void DestroyElderReveal()
+    {
+        Destroy(m_ElderRevealHolder);
     }
 
     void OnRemoveElderReveal(int level)
@@ -1927,6 +1949,10 @@ public class GUIHandling : MonoBehaviour
         Messenger<string>.AddListener("PurchaseSucceeded", PurchaseSucceeded);
 
         Messenger<int>.AddListener("StartLevelAfterElderReveal", OnRemoveElderReveal);
+        Messenger<int>.AddListener("ElderRevealLevel", OnElderRevealLevel);
+        Messenger.AddListener("RemoveElderReveal", DestroyElderReveal);
+
+        Messenger<GameObject>.AddListener("MenuItemEnded", OnMenuItemEnded);
 
         Messenger<int>.AddListener("ChangeBGMusic", OnChangeBGMusic);
 
@@ -1977,6 +2003,10 @@ public class GUIHandling : MonoBehaviour
         Messenger<string>.RemoveListener("PurchaseSucceeded", PurchaseSucceeded);
 
         Messenger<int>.RemoveListener("StartLevelAfterElderReveal", OnRemoveElderReveal);
+        Messenger<int>.RemoveListener("ElderRevealLevel", OnElderRevealLevel);
+        Messenger.RemoveListener("RemoveElderReveal", DestroyElderReveal);
+
+        Messenger<GameObject>.RemoveListener("MenuItemEnded", OnMenuItemEnded);
 
         Messenger<int>.RemoveListener("ChangeBGMusic", OnChangeBGMusic);
 

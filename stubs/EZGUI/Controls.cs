@@ -2,7 +2,6 @@
 // Nothing is drawn; a control keeps its state, IsVisible tells whether a player would see it and
 // HostPress() is the host's tap: it invokes methodToInvoke on scriptWithMethodToInvoke as EZ GUI does.
 using System;
-using System.Reflection;
 using UnityEngine;
 
 static internal class EZGUIHost
@@ -28,21 +27,11 @@ static internal class EZGUIHost
 			c.gameObject.AddComponent<MeshRenderer>();
 	}
 
-	// MonoBehaviour.Invoke-like call by name through the class hierarchy, private methods too.
+	// Called by name as MonoBehaviour.Invoke does (the engine's own lookup: class hierarchy, private methods too).
 	static public void Call(MonoBehaviour script, string method)
 	{
-		if (script == null || string.IsNullOrEmpty(method))
-			return;
-		for (Type type = script.GetType(); type != null; type = type.BaseType)
-		{
-			MethodInfo m = type.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-			if (m == null)
-				continue;
-			try { m.Invoke(script, null); }
-			catch (TargetInvocationException e) { Host.Print("error", e.InnerException.ToString()); }
-			return;
-		}
-		Host.Print("warning", "Trying to Invoke method: " + script.GetType().Name + "." + method + " couldn't be called.");
+		if (script != null && !string.IsNullOrEmpty(method) && !Callbacks.Send(script, method))
+			Host.Print("error", "Trying to Invoke method: " + script.GetType().Name + "." + method + " couldn't be called.");
 	}
 }
 

@@ -17,7 +17,7 @@ public class StartTests : GameTest
     }
 
     [Fact]
-    public void OptionsSurviveANewLaunch()
+    public void SettingsAndProgressSurviveANewLaunch()
     {
         string prefs = Path.Combine(Path.GetTempPath(), "gemquest-" + System.Guid.NewGuid() + ".json");
         Host.Reset();
@@ -28,6 +28,8 @@ public class StartTests : GameTest
         Tap("MusicToggle");
         Tap("FXToggle");
         Assert.False(Level.GetPlayOneShots());
+        Level.AddToCoins(300);
+        Level.UnlockLevel(1);
         Host.Quit();
 
         Host.Reset();
@@ -39,6 +41,8 @@ public class StartTests : GameTest
         Assert.Contains("FXToggle \"Sound FX\" [Off]", Screen());
         Assert.True(GameObject.Find("MenuMusic").audio.mute);
         Assert.False(Level.GetPlayOneShots());
+        Assert.Equal(300, Level.CurrentCoins);
+        Assert.Equal(LevelLockStatus.eUnlocked, Level.GetLevelStatus(1));
         File.Delete(prefs);
     }
 
@@ -68,6 +72,7 @@ public class StartTests : GameTest
         Tap("BuyButton#2");
         Assert.Equal(0, Level.CurrentCoins);
         Assert.False(Level.HasX2);
+        Assert.Matches("BuyButton#1 \"\\$[0-9.]+\"\n", Screen());
 
         Billing.PayNextPurchase = true;
         Tap("BuyButton#2");

@@ -52,6 +52,28 @@ using UnityEngine;
 			Destroy(this.gameObject);
 		}
 
+		private void XrayToggle(bool bOn)
+		{
+			for(int i=0; i<m_mPoofParts.Length; i++)
+			{
+				m_mPoofParts[i].renderer.material.SetColor("_Color", new Color(1.0f, 1.0f, 1.0f, bOn ? 0.35f : 1.0f));
+			}
+			if(m_ObjectUnder != null)
+			{
+				m_ObjectUnder.collider.enabled = bOn || m_ObjectUnder.transform.position != transform.position;
+			}
+		}
+
+		void OnEnable()
+		{
+			Messenger<bool>.AddListener("XrayToggle", XrayToggle);
+		}
+
+		void OnDisable()
+		{
+			Messenger<bool>.RemoveListener("XrayToggle", XrayToggle);
+		}
+
 		public string ItemResourcePath ( int level )
 		{
 			string resourcePath = LevelManager.Instance.ResourcePath;

@@ -5,9 +5,77 @@ using UnityEngine;
 /// </summary>
 public class ItemBag : MonoBehaviour
 {
+    public GameObject m_FloatingText;
+
+    int m_iQuestLevel;
+    int[] m_iQuestNumber = new int[3];
+    int m_iMatchType;
+    int m_iMatchCount;
+
     public bool IsOverObject(Ray ray)
     {
         RaycastHit hit;
         return collider.Raycast(ray, out hit, 1000.0f);
+    }
+
+    void OnItemInBag(GameObject itemObject)
+    {
+        Item item = itemObject.GetComponent<Item>();
+        int gem = (int)item.m_ItemType;
+        if (item.m_ItemType <= ItemTypes.Item_lvl5)
+        {
+            Messenger<int, string>.Broadcast("SetFloatingNumber", Mathf.RoundToInt(LevelManager.Instance.IncreaseLevelPoints(item.Points)), item.ItemName);
+            LevelManager.Instance.IncreaseLevelItems(1);
+            LevelManager.Instance.AddToLevelItems(gem, 1);
+            if (item.IsHidden)
+                LevelManager.Instance.SetHiddenItems(1);
+
+            m_iMatchCount = (gem == m_iMatchType ? m_iMatchCount + 1 : 1);
+            m_iMatchType = gem;
+            if (m_iMatchCount == 3)
+            {
+                m_iMatchCount = 0;
+                LevelManager.Instance.SetMatches(1);
+                LevelManager.Instance.AddToLevelItemMatches(gem, 1);
+                Messenger<int, string>.Broadcast("SetMatchFloatingNumber", Mathf.RoundToInt(LevelManager.Instance.IncreaseLevelPoints(15)), string.Empty);
+            }
+        }
+        else if (item.m_ItemType == ItemTypes.Item_time)
+            LevelManager.Instance.IncreaseTimer(LevelManager.Instance.m_PowerupInfo[3].m_Value[LevelManager.Instance.m_PowerupInfo[3].m_Level]);
+        else if (item.m_ItemType == ItemTypes.Item_Amulet)
+            LevelManager.Instance.AddToAmulets(1);
+        else if (item.m_ItemType == ItemTypes.Powerup_Xray || item.m_ItemType == ItemTypes.Powerup_Teleport)
+            Messenger<ItemTypes>.Broadcast("PowerupInBag", item.m_ItemType);
+
+        for (int i = 0; i < m_iQuestNumber.Length; i++)
+            Messenger<int, int, int>.Broadcast("CheckMiniQuests", m_iQuestLevel, m_iQuestNumber[i], i);
+    }
+
+    void SetMiniQuestNumbers(int level, int quest, int slot)
+    {
+        m_iQuestLevel = level;
+        m_iQuestNumber[slot] = quest;
+    }
+
+    void SetFloatingNumber(int points, string itemName)
+    {
+        GameObject floatingText = Instantiate(m_FloatingText, transform.position, Quaternion.identity) as GameObject;
+        floatingText.GetComponent<FloatingText>().SetFloatingText("+" + points);
+    }
+
+    void OnEnable()
+    {
+        Messenger<GameObject>.AddListener("ItemInBag", OnItemInBag);
+        Messenger<int, int, int>.AddListener("SetMiniQuestNumbers", SetMiniQuestNumbers);
+        Messenger<int, string>.AddListener("SetFloatingNumber", SetFloatingNumber);
+        Messenger<int, string>.AddListener("SetMatchFloatingNumber", SetFloatingNumber);
+    }
+
+    void OnDisable()
+    {
+        Messenger<GameObject>.RemoveListener("ItemInBag", OnItemInBag);
+        Messenger<int, int, int>.RemoveListener("SetMiniQuestNumbers", SetMiniQuestNumbers);
+        Messenger<int, string>.RemoveListener("SetFloatingNumber", SetFloatingNumber);
+        Messenger<int, string>.RemoveListener("SetMatchFloatingNumber", SetFloatingNumber);
     }
 }

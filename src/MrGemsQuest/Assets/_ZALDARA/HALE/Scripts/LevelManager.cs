@@ -1077,6 +1077,7 @@ public class LevelManager : GalmeraBehaviour
 		{
 			// broadcast message for other scripts to know
 			Messenger.Broadcast("LoadLevel");
+			Messenger.Broadcast("TurnOnParticles");
 			
 			return true;
 		}
@@ -1573,6 +1574,8 @@ public class LevelManager : GalmeraBehaviour
 		Messenger.AddListener("OfferWallInitialized", OfferWallInitialized);
 		Messenger<string>.AddListener("PurchaseSucceeded", PurchaseSucceeded);
 		Messenger<string, string>.AddListener("RedeemGameBalance", RedeemGameBalance);
+		Messenger.AddListener("PauseLevel", PauseLevel);
+		Messenger.AddListener("ResumeLevel", ResumeLevel);
 	}
 	
 	void OnDisable()
@@ -1582,6 +1585,8 @@ public class LevelManager : GalmeraBehaviour
 		Messenger.RemoveListener("OfferWallInitialized", OfferWallInitialized);
 		Messenger<string>.RemoveListener("PurchaseSucceeded", PurchaseSucceeded);
 		Messenger<string, string>.RemoveListener("RedeemGameBalance", RedeemGameBalance);
+		Messenger.RemoveListener("PauseLevel", PauseLevel);
+		Messenger.RemoveListener("ResumeLevel", ResumeLevel);
 	}
 	
 	// on application is quitting
