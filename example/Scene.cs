@@ -302,7 +302,7 @@ public static partial class GameScene
         Art(nog);
         Add<HoveringObject>(nog);
         GameObject bag = Obj("NogBag", nog, 0, -0.11f, 0);
-        Touchable(Art(bag), 0.45f, 0.35f);
+        Touchable(Art(bag), 0.45f, 0.6f); // tall enough to catch the UFO game's gems over Nog
 
         // The level's items live in the HUD panel: out of sight with it. Things touched outside a level sit nearer
         // the camera than the items (z 1), so that items left from the last level never catch their touches.
@@ -390,6 +390,7 @@ public static partial class GameScene
         }
         elder.m_LookFortext = Label("LookForText", reveal);
         elder.m_TapToContinue = Button("TapToContinue", reveal, elder, "TapToContinue", "");
+        elder.m_TapToContinue.Hide(true); // shown once the reveal has played
     }
 
     static void BuildTutorial()

@@ -37,7 +37,7 @@ static internal class EZGUIHost
 
 public class SpriteRoot : MonoBehaviour
 {
-	protected bool m_Hidden;
+	[SerializeField] protected bool m_Hidden;
 	protected int m_State;
 
 	public bool IsHidden { get { return m_Hidden; } }

@@ -18,6 +18,7 @@ public class FlowTests : GameTest
     {
         ToLevelSelect();
         Tap("PlayButton_Farm");
+        Wait(18.5f); // the reveal plays before it can be tapped
         Tap("TapToContinue");
         Wait(2.5f);
     }
@@ -49,7 +50,9 @@ public class FlowTests : GameTest
         Tap("PlayButton_Farm");
         Assert.Contains("LookForText: Your next mission is to go to the Farm!", Screen());
         Assert.Contains("RevealPoints_lvl5: " + Level.m_LevelInfo[0].m_fItemPoints[4] + " pts", Screen());
+        Assert.DoesNotContain("TapToContinue", Screen());
 
+        Wait(18.5f); // the reveal plays before it can be tapped
         Tap("TapToContinue");
         Assert.Null(GameObject.Find("ElderReveal(Clone)"));
         Wait(2.5f);

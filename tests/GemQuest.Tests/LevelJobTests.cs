@@ -13,6 +13,7 @@ public class LevelJobTests : GameTest
         Tap("PlayButton");
         Wait(1.5f);
         Tap("PlayButton_Farm");
+        Wait(18.5f); // the reveal plays before it can be tapped
         Tap("TapToContinue");
         for (int step = 0; step < 40 && !Level.IsLevelRunning; step++)
         {

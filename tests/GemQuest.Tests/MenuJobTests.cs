@@ -104,6 +104,7 @@ public class MenuJobTests : GameTest
         for (int i = 0; i < 4; i++)
             Tap("RightArrow");
         Tap("PlayButton_OgWorld");
+        Wait(18.5f); // the reveal plays before it can be tapped
         Tap("TapToContinue");
         Wait(2.5f);
         Wait(Level.CurrentTimeLeft);

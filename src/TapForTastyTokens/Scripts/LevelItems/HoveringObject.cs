@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class HoveringObject : GalmeraBehaviour
+public class HoveringObject : TouchHandler
 {	
 	public float m_Rate = 0.1f;
 	public float m_Rise = 0.1f;
@@ -9,6 +9,7 @@ public class HoveringObject : GalmeraBehaviour
 	private Vector3 m_vPosition = Vector3.zero;
 	private MeshRenderer m_MeshRenderer = null;
 	private bool m_bTurnOffHover = false;
+	private bool m_bMoveNog = false;
 	
 	void Awake() 
 	{
@@ -26,6 +27,28 @@ public class HoveringObject : GalmeraBehaviour
 		m_bTurnOffHover = b;
 	}
 	
+	void OnMoveNog( bool b )
+	{
+		m_bMoveNog = b;
+	}
+	
+	void OnMoveNogBack()
+	{
+		transform.localPosition = Vector3.zero;
+	}
+	
+	void OnSwitchNogCollider( int i )
+	{
+		collider.enabled = i > 0;
+	}
+	
+	public override bool HandleTouch(int iFingerId, TouchPhase phase, Vector2 position, int iTapCount)
+	{
+		if(m_bMoveNog)
+			MoveToHorizontalTouchPosition(position);
+		return m_bMoveNog;
+	}
+	
 	void  Update ()
 	{
 		if(!m_bTurnOffHover && m_bShow)
@@ -38,10 +61,18 @@ public class HoveringObject : GalmeraBehaviour
 	void OnEnable()
     {
         Messenger<bool>.AddListener("TurnOffHover", OnTurnOffHover);
+        Messenger<bool>.AddListener("HideNog", Show);
+        Messenger<bool>.AddListener("MoveNog", OnMoveNog);
+        Messenger.AddListener("MoveNogBack", OnMoveNogBack);
+        Messenger<int>.AddListener("SwitchNogCollider", OnSwitchNogCollider);
     }
 
     void OnDisable()
     {
         Messenger<bool>.RemoveListener("TurnOffHover", OnTurnOffHover);
+        Messenger<bool>.RemoveListener("HideNog", Show);
+        Messenger<bool>.RemoveListener("MoveNog", OnMoveNog);
+        Messenger.RemoveListener("MoveNogBack", OnMoveNogBack);
+        Messenger<int>.RemoveListener("SwitchNogCollider", OnSwitchNogCollider);
     }
 }

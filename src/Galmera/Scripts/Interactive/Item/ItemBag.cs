@@ -1,16 +1,19 @@
 using UnityEngine;
 
 /// <summary>
-/// Nog's bag ("NogBag"): items dropped over its collider go in.
+/// Nog's bag ("NogBag"): items dropped over its collider go in; Yolk starts a mini-game.
 /// </summary>
 public class ItemBag : MonoBehaviour
 {
     public GameObject m_FloatingText;
+    public GameObject m_MiniGameIntro;
+    public GameObject[] m_MiniGames;
 
     int m_iQuestLevel;
     int[] m_iQuestNumber = new int[3];
     int m_iMatchType;
     int m_iMatchCount;
+    int m_iMiniGameAnim;
 
     public bool IsOverObject(Ray ray)
     {
@@ -46,6 +49,12 @@ public class ItemBag : MonoBehaviour
             LevelManager.Instance.AddToAmulets(1);
         else if (item.m_ItemType == ItemTypes.Powerup_Xray || item.m_ItemType == ItemTypes.Powerup_Teleport)
             Messenger<ItemTypes>.Broadcast("PowerupInBag", item.m_ItemType);
+        else if (item.m_ItemType == ItemTypes.MiniGame)
+        {
+            LevelManager.Instance.SetMiniGameStarted(true);
+            m_iMiniGameAnim = Random.Range(0, m_MiniGames.Length);
+            Instantiate(m_MiniGameIntro);
+        }
 
         for (int i = 0; i < m_iQuestNumber.Length; i++)
             Messenger<int, int, int>.Broadcast("CheckMiniQuests", m_iQuestLevel, m_iQuestNumber[i], i);
@@ -63,12 +72,44 @@ public class ItemBag : MonoBehaviour
         floatingText.GetComponent<FloatingText>().SetFloatingText("+" + points);
     }
 
+    void OnStartMiniGame()
+    {
+        Messenger<int>.Broadcast("MiniGameStart", m_iMiniGameAnim);
+    }
+
+    void OnIntroOver(int game)
+    {
+        Instantiate(m_MiniGames[game]);
+    }
+
+    void OnStartOutro(int anim)
+    {
+        m_iMiniGameAnim = anim;
+        Instantiate(m_MiniGameIntro);
+    }
+
+    void OnEndMiniGame()
+    {
+        LevelManager.Instance.SetMiniGameStarted(false);
+        LevelManager.Instance.ResumeLevel();
+    }
+
+    void OnCountDownMiniGamePoints(int points)
+    {
+        LevelManager.Instance.CurrentLevelMiniGamePoints += points;
+    }
+
     void OnEnable()
     {
         Messenger<GameObject>.AddListener("ItemInBag", OnItemInBag);
         Messenger<int, int, int>.AddListener("SetMiniQuestNumbers", SetMiniQuestNumbers);
         Messenger<int, string>.AddListener("SetFloatingNumber", SetFloatingNumber);
         Messenger<int, string>.AddListener("SetMatchFloatingNumber", SetFloatingNumber);
+        Messenger.AddListener("StartMiniGame", OnStartMiniGame);
+        Messenger<int>.AddListener("IntroOver", OnIntroOver);
+        Messenger<int>.AddListener("StartOutro", OnStartOutro);
+        Messenger.AddListener("EndMiniGame", OnEndMiniGame);
+        Messenger<int>.AddListener("CountDownMiniGamePoints", OnCountDownMiniGamePoints);
     }
 
     void OnDisable()
@@ -77,5 +118,10 @@ public class ItemBag : MonoBehaviour
         Messenger<int, int, int>.RemoveListener("SetMiniQuestNumbers", SetMiniQuestNumbers);
         Messenger<int, string>.RemoveListener("SetFloatingNumber", SetFloatingNumber);
         Messenger<int, string>.RemoveListener("SetMatchFloatingNumber", SetFloatingNumber);
+        Messenger.RemoveListener("StartMiniGame", OnStartMiniGame);
+        Messenger<int>.RemoveListener("IntroOver", OnIntroOver);
+        Messenger<int>.RemoveListener("StartOutro", OnStartOutro);
+        Messenger.RemoveListener("EndMiniGame", OnEndMiniGame);
+        Messenger<int>.RemoveListener("CountDownMiniGamePoints", OnCountDownMiniGamePoints);
     }
 }
