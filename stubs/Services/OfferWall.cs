@@ -10,7 +10,7 @@ public class OfferWall
 
 	public void LoginToOfferWall(bool useGooglePlay) { }
 
-	public void showOfferWall() { Host.Print("leaderboard", "offer wall: no offers"); }
+	public void showOfferWall() { Host.Print("log", "OfferWall: no offers"); }
 
-	public void showFeaturedOffer() { Host.Print("leaderboard", "featured offer: no offers"); }
+	public void showFeaturedOffer() { Host.Print("log", "OfferWall: no featured offer"); }
 }

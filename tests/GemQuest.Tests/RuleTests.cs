@@ -179,6 +179,18 @@ public class ItemGroupRuleTests : GameTest
     }
 
     [Fact]
+    public void AKindWithALimitStopsAtItAndTheOthersFillIn()
+    {
+        OnlyOdds(2, 2);
+        Group.m_ItemDescription[2].m_OddsOfSpawning = 60;
+        Group.m_ItemDescription[0].m_OddsOfSpawning = 43;
+        Level.ResetLevel();
+        Frames(2);
+        Assert.Equal(2, Items().FindAll(item => item.m_ItemType == ItemTypes.Item_lvl3).Count);
+        Assert.InRange(Items().FindAll(item => item.m_ItemType == ItemTypes.Item_lvl1).Count, 1, Level.LevelInitialItems - 2);
+    }
+
+    [Fact]
     public void HiddenItemsLieUnderClutterWithoutACollider()
     {
         OnlyOdds(0, -1);
