@@ -52,6 +52,31 @@ public class MenuJobTests : GameTest
     }
 
     [Fact]
+    public void ALevelIsUnlockedWithGemsButNotWhenTooPoorOrBeforeTheOneBeforeIt()
+    {
+        Tap("SkipButton");
+        Tap("PlayButton");
+        Wait(1.5f);
+        Tap("RightArrow");
+        Tap("LevelButton_Field");
+        Assert.Contains("GemsWarning", Screen());
+        Tap("OkButton");
+        Tap("RightArrow");
+        Tap("LevelButton_Swamp");
+        Assert.Contains("LevelWarning", Screen());
+        Tap("OkButton");
+
+        int cost = Level.m_LevelInfo[1].m_iPointsNeededToUnlock;
+        Level.AddToCoins(cost + 5);
+        Tap("LeftArrow");
+        Tap("LevelButton_Field");
+        Assert.Equal(LevelLockStatus.eUnlocked, Level.GetLevelStatus(1));
+        Assert.Equal(LevelLockStatus.eLocked, Level.GetLevelStatus(2));
+        Assert.Equal(5, Level.CurrentCoins);
+        Assert.Contains("PlayButton_Field \"Play\"", Screen());
+    }
+
+    [Fact]
     public void CashingInPaysThirtyGemsAnAmulet()
     {
         Level.AddToAmulets(2);
