@@ -6,15 +6,18 @@ using Xunit;
 
 public class PlayTests : GameTest
 {
-    // A running Farm level reached as the game reaches it: GUIHandling.StartLevel (the three quests), then what the
-    // menu gem and the fuel pod panel lead to (StartGameDismissInstructions: reset, gems spawn, crash-in, StartLevel).
-    // The seed picks the quests and the first gems. To go through the player's taps once the level flow is joined.
+    // A running Farm level reached the player's way (the tutorial done, the reveal seen); the seed, set before the
+    // reveal is tapped away, picks the quests and the first gems.
     static void Play(int seed)
     {
+        PlayerPrefs.SetString("TutorialToggle", "Played");
         Tap("SkipButton");
+        Tap("PlayButton");
+        Wait(1.5f);
+        Tap("PlayButton_Farm");
+        Wait(18.5f); // the reveal plays before it can be tapped
         Host.Seed(seed);
-        GameObject.Find("GUI").SendMessage("StartLevel", 0);
-        Find<GUIHandling>().StartGameDismissInstructions();
+        Tap("TapToContinue");
         Wait(2.5f);
         Assert.True(Level.IsLevelRunning);
     }
