@@ -19,7 +19,6 @@ public class UIScrollList : MonoBehaviour
 
 	public int Count { get { return m_Items.Count; } }
 
-	public IUIListObject GetItem(int index) { return m_Items[index]; }
 
 	public void AddItem(IUIListObject item)
 	{

@@ -53,7 +53,6 @@ namespace UnityEngine
         }
         public AnimationState this[string name] { get { return m_States.Find(s => s.name == name); } }
         public bool isPlaying { get { return m_States.Exists(s => s.enabled); } }
-        public bool IsPlaying(string name) { var s = this[name]; return s != null && s.enabled; }
 
         public void AddClip(AnimationClip clip, string newName)
         {

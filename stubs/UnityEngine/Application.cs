@@ -11,7 +11,6 @@ namespace UnityEngine
     {
         static string Text(object message) { return message == null ? "Null" : message.ToString(); }
         public static void Log(object message) { Host.Print("log", Text(message)); }
-        public static void LogWarning(object message) { Host.Print("warning", Text(message)); }
         public static void LogError(object message) { Host.Print("error", Text(message)); }
     }
 }

@@ -48,16 +48,6 @@ namespace UnityEngine
             m_ActiveSelf = value;
             Engine.Refresh(this);
         }
-        public void SetActiveRecursively(bool state)
-        {
-            SetTree(this, state);
-            Engine.Refresh(this);
-        }
-        static void SetTree(GameObject go, bool state)
-        {
-            go.m_ActiveSelf = state;
-            foreach (var c in go.m_Transform.m_Children) SetTree(c.gameObject, state);
-        }
 
         internal Component AddInternal(Type type)
         {

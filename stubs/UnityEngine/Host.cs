@@ -52,7 +52,6 @@ namespace UnityEngine
             Engine.SendToAll("OnApplicationQuit", null);
             PlayerPrefs.Save();
         }
-        public static void Pause(bool paused) { Engine.SendToAll("OnApplicationPause", paused); }
     }
 
     internal static class Engine

@@ -4,14 +4,13 @@ namespace UnityEngine
 {
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
     public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
-    public enum KeyCode { None = 0, Tab = 9 }
+    public enum KeyCode { Tab = 9 }
 
     public struct Touch
     {
         public int fingerId;
         public TouchPhase phase;
         public Vector2 position;
-        public Vector2 deltaPosition;
         public int tapCount;
     }
 
@@ -22,7 +21,6 @@ namespace UnityEngine
 
         public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
         public static int touchCount { get { return s_Touches.Length; } }
-        public static Touch GetTouch(int index) { return s_Touches[index]; }
         public static Vector3 mousePosition { get; private set; }
         public static bool GetMouseButton(int button) { return button == 0 && s_Button; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && s_Down; }

@@ -62,25 +62,6 @@ namespace UnityEngine
     public static class Physics
     {
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
-
-        // Nearest hit among enabled colliders of active scene objects.
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity)
-        {
-            hitInfo = default(RaycastHit);
-            bool any = false;
-            foreach (var go in Engine.Scene.ToArray())
-                foreach (var c in go.GetComponents<Collider>())
-                {
-                    RaycastHit h;
-                    if (c.Raycast(ray, out h, maxDistance) && (!any || h.distance < hitInfo.distance)) { hitInfo = h; any = true; }
-                }
-            return any;
-        }
-        public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity)
-        {
-            RaycastHit h;
-            return Raycast(ray, out h, maxDistance);
-        }
     }
 
     // Every collider is a box of `size` (world units, set by the host) centred on its transform's position.

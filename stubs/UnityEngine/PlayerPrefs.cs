@@ -29,8 +29,6 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) { s_Values[key] = value; }
         public static void SetString(string key, string value) { s_Values[key] = value ?? ""; }
         public static bool HasKey(string key) { return s_Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { s_Values.Remove(key); }
-        public static void DeleteAll() { s_Values.Clear(); }
 
         // File: { "ints": {..}, "floats": {..}, "strings": {..} }
         public static void Save()

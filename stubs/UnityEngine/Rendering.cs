@@ -62,8 +62,6 @@ namespace UnityEngine
 
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-        public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-        public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
         public void SetColor(string propertyName, Color color) { m_Colors[propertyName] = color; }
         public Color GetColor(string propertyName)
@@ -84,11 +82,6 @@ namespace UnityEngine
             return m_Offsets.TryGetValue(propertyName, out v) ? v : Vector2.zero;
         }
         public void SetTextureScale(string propertyName, Vector2 scale) { m_Scales[propertyName] = scale; }
-        public Vector2 GetTextureScale(string propertyName)
-        {
-            Vector2 v;
-            return m_Scales.TryGetValue(propertyName, out v) ? v : Vector2.one;
-        }
     }
 
     public class Texture : Object
