@@ -137,8 +137,6 @@ public class UIStateToggleBtn : AutoSpriteControlBase
 
 	public string StateName { get { return m_State < stateNames.Length ? stateNames[m_State] : ""; } }
 
-	public void SetToggleState(int s) { SetState(s); }
-
 	public void SetToggleState(string stateName)
 	{
 		int s = Array.IndexOf(stateNames, stateName);

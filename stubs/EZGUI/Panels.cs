@@ -1,7 +1,6 @@
 // Stand-in for EZ GUI's panels (Above and Beyond Software's UI kit for Unity): UIPanel,
 // UIBistateInteractivePanel and UIPanelManager. No transitions: a panel only remembers whether it is
 // shown (every panel starts shown; the host dismisses/hides the ones that start out of sight).
-using System.Collections.Generic;
 using UnityEngine;
 
 public class UIPanelBase : MonoBehaviour
@@ -13,7 +12,6 @@ public class UIPanelBase : MonoBehaviour
 	public void BringIn() { m_Shown = true; }
 	public void BringInImmediate() { m_Shown = true; }
 	public void Dismiss() { m_Shown = false; }
-	public void DismissImmediate() { m_Shown = false; }
 }
 
 public class UIPanel : UIPanelBase { }
@@ -32,19 +30,15 @@ public class UIBistateInteractivePanel : UIPanelBase
 	public void Hide() { m_Shown = false; }
 }
 
-// Knows its panels by name: those in `panels` (set by the host), then its direct children's; one is current.
+// Knows its panels by name: its direct children's; one is current.
 public class UIPanelManager : MonoBehaviour
 {
-	public List<UIPanelBase> panels = new List<UIPanelBase>();
 	UIPanelBase m_Current;
 
 	public UIPanelBase CurrentPanel { get { return m_Current; } }
 
 	public UIPanelBase FindPanel(string panelName)
 	{
-		foreach (UIPanelBase p in panels)
-			if (p != null && p.name == panelName)
-				return p;
 		for (int i = 0; i < transform.childCount; i++)
 		{
 			UIPanelBase p = transform.GetChild(i).gameObject.GetComponent<UIPanelBase>();

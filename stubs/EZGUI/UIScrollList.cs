@@ -17,9 +17,6 @@ public class UIScrollList : MonoBehaviour
 {
 	readonly List<IUIListObject> m_Items = new List<IUIListObject>();
 
-	public int Count { get { return m_Items.Count; } }
-
-
 	public void AddItem(IUIListObject item)
 	{
 		((Component)item).transform.parent = transform;

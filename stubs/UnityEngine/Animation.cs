@@ -32,10 +32,8 @@ namespace UnityEngine
         public AnimationClip clip { get; internal set; }
         public string name { get; set; }
         public bool enabled { get; set; }
-        public float speed { get; set; } = 1f;
         public float time { get; set; }
         public float length { get { return clip != null ? clip.length : 0f; } }
-        public float normalizedTime { get { return length > 0 ? time / length : 0f; } set { time = value * length; } }
     }
 
     public class Animation : Behaviour
@@ -94,7 +92,7 @@ namespace UnityEngine
             foreach (var s in m_States.ToArray())
             {
                 if (!s.enabled) continue;
-                float from = s.m_LastTime, to = s.time + dt * s.speed;
+                float from = s.m_LastTime, to = s.time + dt;
                 s.time = s.m_LastTime = to;
                 if (s.clip != null)
                     foreach (var e in s.clip.events)

@@ -13,20 +13,16 @@ namespace UnityEngine
         public AudioClip clip;
         public bool mute;
         public bool loop;
-        public float volume = 1f;
         bool m_Playing;
         double m_Start;
 
-        // Playing from Play (or during a PlayDelayed wait) until Stop, or until its clip's length has passed unless looping.
+        // Playing from Play until Stop, or until its clip's length has passed unless looping.
         public bool isPlaying
         {
             get { return m_Playing && clip != null && (loop || Engine.Now < m_Start + clip.length); }
         }
         public void Play() { m_Playing = true; m_Start = Engine.Now; }
-        public void PlayDelayed(float delay) { m_Playing = true; m_Start = Engine.Now + delay; }
         public void Stop() { m_Playing = false; }
-        public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
 
         internal override void CopyFrom(Component src, Dictionary<Object, Object> map)
         {
@@ -35,7 +31,6 @@ namespace UnityEngine
             clip = a.clip;
             mute = a.mute;
             loop = a.loop;
-            volume = a.volume;
         }
     }
 }

@@ -18,10 +18,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
         GameObject(string name, bool inScene)
         {
             this.name = name;
@@ -35,12 +31,10 @@ namespace UnityEngine
 
         public Transform transform { get { return m_Transform; } }
         public GameObject gameObject { get { return this; } }
-        public bool activeSelf { get { return m_ActiveSelf; } }
         public bool activeInHierarchy
         {
             get { return m_ActiveSelf && (m_Transform.m_Parent == null || m_Transform.m_Parent.gameObject.activeInHierarchy); }
         }
-        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
         public void SetActive(bool value)
         {
@@ -72,17 +66,10 @@ namespace UnityEngine
             return null;
         }
         public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
-        public Component GetComponent(string type)
-        {
-            foreach (var c in m_Components)
-                if (!c.m_Destroyed && c.GetType().Name == type) return c;
-            return null;
-        }
         public Component[] GetComponents(Type type)
         {
             return m_Components.FindAll(c => !c.m_Destroyed && type.IsInstanceOfType(c)).ToArray();
         }
-        public T[] GetComponents<T>() where T : Component { return Array.ConvertAll(GetComponents(typeof(T)), c => (T)c); }
 
         public Component GetComponentInChildren(Type type)
         {
@@ -97,22 +84,6 @@ namespace UnityEngine
             return null;
         }
         public T GetComponentInChildren<T>() where T : Component { return (T)GetComponentInChildren(typeof(T)); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            var list = new List<Component>();
-            Collect(type, includeInactive, list);
-            return list.ToArray();
-        }
-        void Collect(Type type, bool includeInactive, List<Component> list)
-        {
-            if (!includeInactive && !activeInHierarchy) return;
-            list.AddRange(GetComponents(type));
-            foreach (var child in m_Transform.m_Children) child.gameObject.Collect(type, includeInactive, list);
-        }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component
-        {
-            return Array.ConvertAll(GetComponentsInChildren(typeof(T), includeInactive), c => (T)c);
-        }
 
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Collider collider { get { return GetComponent<Collider>(); } }
@@ -128,14 +99,6 @@ namespace UnityEngine
                 Host.Print("error", "SendMessage " + methodName + " has no receiver!");
         }
         public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool found = false;
-            foreach (var go in Subtree()) found |= Callbacks.SendToObject(go, methodName, value);
-            if (!found && options == SendMessageOptions.RequireReceiver)
-                Host.Print("error", "BroadcastMessage " + methodName + " has no receiver!");
-        }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
 
         internal List<GameObject> Subtree()
         {
@@ -145,21 +108,9 @@ namespace UnityEngine
             return list;
         }
 
-        // By name among active scene objects, or by path ("a/b", "/root/child").
+        // By name among active scene objects.
         public static GameObject Find(string name)
         {
-            if (name.Contains("/"))
-            {
-                bool rooted = name.StartsWith("/");
-                string[] parts = name.Trim('/').Split(new[] { '/' }, 2);
-                foreach (var go in Engine.Scene.ToArray())
-                {
-                    if (go.m_Destroyed || go.name != parts[0] || (rooted && go.transform.m_Parent != null)) continue;
-                    var t = parts.Length > 1 ? go.transform.Find(parts[1]) : go.transform;
-                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-                }
-                return null;
-            }
             foreach (var go in Engine.Scene.ToArray())
                 if (!go.m_Destroyed && go.name == name && go.activeInHierarchy) return go;
             return null;
@@ -185,29 +136,15 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
         public T GetComponent<T>() where T : Component { return m_GameObject.GetComponent<T>(); }
-        public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
         public Component[] GetComponents(Type type) { return m_GameObject.GetComponents(type); }
-        public T[] GetComponents<T>() where T : Component { return m_GameObject.GetComponents<T>(); }
         public Component GetComponentInChildren(Type type) { return m_GameObject.GetComponentInChildren(type); }
         public T GetComponentInChildren<T>() where T : Component { return m_GameObject.GetComponentInChildren<T>(); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            return m_GameObject.GetComponentsInChildren(type, includeInactive);
-        }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component
-        {
-            return m_GameObject.GetComponentsInChildren<T>(includeInactive);
-        }
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             m_GameObject.SendMessage(methodName, value, options);
         }
         public void SendMessage(string methodName, SendMessageOptions options) { m_GameObject.SendMessage(methodName, null, options); }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            m_GameObject.BroadcastMessage(methodName, value, options);
-        }
 
         internal override Object CloneAsset() { return Cloner.Instantiate(this, null, null); }
         // Engine hooks: copy state for Instantiate, react to enable/activation changes, tear down on Destroy.

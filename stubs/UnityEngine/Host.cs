@@ -26,7 +26,6 @@ namespace UnityEngine
                     if (go.transform.m_Parent == null) Engine.DestroyNow(go);
             Engine.Clear();
             Input.Reset();
-            Time.timeScale = 1f;
             Physics.gravity = new Vector3(0f, -9.81f, 0f);
             PlayerPrefs.SetFile(null);
             Resources.ClearCache();
@@ -42,7 +41,6 @@ namespace UnityEngine
         }
 
         public static void SetTouches(params Touch[] touches) { Input.SetTouches(touches); }
-        public static void SetMouse(Vector3 position, bool button0) { Input.SetMouse(position, button0); }
         public static void Seed(int seed) { Random.Seed(seed); }
         public static void SetPrefsFile(string path) { PlayerPrefs.SetFile(path); }
         public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }

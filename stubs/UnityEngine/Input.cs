@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity's engine): Input with the touches and mouse state the host sets, Touch, TouchPhase,
+// Stand-in for UnityEngine (Unity's engine): Input with the touches the host sets, Touch, TouchPhase,
 // DeviceOrientation, KeyCode.
 namespace UnityEngine
 {
@@ -20,7 +20,6 @@ namespace UnityEngine
         static bool s_Button, s_Previous, s_Down, s_Up;
 
         public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
-        public static int touchCount { get { return s_Touches.Length; } }
         public static Vector3 mousePosition { get; private set; }
         public static bool GetMouseButton(int button) { return button == 0 && s_Button; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && s_Down; }
@@ -30,7 +29,6 @@ namespace UnityEngine
         public static DeviceOrientation deviceOrientation { get { return DeviceOrientation.Unknown; } }
 
         internal static void SetTouches(Touch[] touches) { s_Next = touches ?? new Touch[0]; }
-        internal static void SetMouse(Vector3 position, bool button0) { mousePosition = position; s_Button = button0; }
         internal static void BeginFrame()
         {
             s_Touches = s_Next;

@@ -180,7 +180,6 @@ namespace UnityEngine
     public static class Mathf
     {
         public const float PI = (float)Math.PI;
-        public const float Infinity = float.PositiveInfinity;
         public const float Deg2Rad = PI / 180f;
 
         public static float Sign(float f) { return f >= 0f ? 1f : -1f; }

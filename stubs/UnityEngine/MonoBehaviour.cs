@@ -79,8 +79,6 @@ namespace UnityEngine
         }
         public void CancelInvoke() { m_Invokes.Clear(); }
         public void CancelInvoke(string methodName) { m_Invokes.RemoveAll(p => p.name == methodName); }
-        public bool IsInvoking() { return m_Invokes.Count > 0; }
-        public bool IsInvoking(string methodName) { return m_Invokes.Exists(p => p.name == methodName); }
 
         internal void RunInvokes()
         {

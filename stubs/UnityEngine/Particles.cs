@@ -16,14 +16,12 @@ namespace UnityEngine
     public class ParticleEmitter : Component
     {
         public bool emit = true;
-        public float minEnergy = 3f;
         public float maxEnergy = 3f;
 
         internal override void CopyFrom(Component src, Dictionary<Object, Object> map)
         {
             var e = (ParticleEmitter)src;
             emit = e.emit;
-            minEnergy = e.minEnergy;
             maxEnergy = e.maxEnergy;
         }
     }

@@ -13,7 +13,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 1f;
 
         // The first enabled camera of an active scene object tagged "MainCamera", else the first one.
@@ -54,7 +53,6 @@ namespace UnityEngine
         {
             base.CopyFrom(src, map);
             var c = (Camera)src;
-            orthographic = c.orthographic;
             orthographicSize = c.orthographicSize;
         }
     }
@@ -106,7 +104,5 @@ namespace UnityEngine
         }
     }
 
-    public class BoxCollider : Collider { }
-    public class SphereCollider : Collider { }
     public class MeshCollider : Collider { }
 }

@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public static float timeScale { get; set; } = 1f;
+        public static float timeScale { get; } = 1f;
         public static float deltaTime { get { return Host.DeltaTime * timeScale; } }
         public static float time { get { return (float)Engine.Now; } }
         public static float timeSinceLevelLoad { get { return (float)Engine.Now; } }
