@@ -1,4 +1,4 @@
-// The menus and the level flow (issue 4): the starting cinematics (intro, main menu, its outro, the map behind the
+// The menus and the level flow: the starting cinematics (intro, main menu, its outro, the map behind the
 // level select), the elder reveal prefab and the stats labels.
 using UnityEngine;
 

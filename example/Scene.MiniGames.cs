@@ -1,4 +1,4 @@
-// The mini-games (issue 6): Yolk's intro and outro, the four games he brings (UFO, Eggipede, EggBreak, PokeBunny)
+// The mini-games: Yolk's intro and outro, the four games he brings (UFO, Eggipede, EggBreak, PokeBunny)
 // held by Nog's bag, and Nog's collider, on only while the UFO game has him follow the finger.
 using UnityEngine;
 

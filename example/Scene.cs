@@ -21,7 +21,6 @@ public static partial class GameScene
     {
         s_Roots.Clear();
         Prefabs.Clear();
-        InputManager.m_Singleton = null; // the one of a scene destroyed by Host.Reset
         Host.SetScreen(960, 640);
         LevelManager levelManager = LevelManager.Instance; // its Resources prefab, made first as the game's loader did
 
@@ -59,16 +58,14 @@ public static partial class GameScene
         BuildTutorial();
         BuildEnding();
         BuildFlow(gui);
-        BuildPlay(gui);
         BuildMiniGames(gui);
 
         foreach (GameObject root in s_Roots)
             root.SetActive(true);
     }
 
-    // What the menus and level flow, the play of a level and the mini-games add (Scene.Flow/Play/MiniGames.cs).
+    // What the menus and level flow and the mini-games add (Scene.Flow/MiniGames.cs).
     static partial void BuildFlow(GUIHandling gui);
-    static partial void BuildPlay(GUIHandling gui);
     static partial void BuildMiniGames(GUIHandling gui);
 
     // Intro skip, main menu, options, store, credits, profiles, stats and quests.
@@ -103,9 +100,9 @@ public static partial class GameScene
         Buttons(store, gui, "MapButton>LevelSelect:CheckLevelLockStatus:Map", "BackButton>-:BringInMainImmediate:Back");
         gui.m_StoreShip = new[] { Art(Obj("ShipBack", store)).gameObject, Art(Obj("ShipFront", store)).gameObject };
 
-        GameObject credits = Panel<UIPanel>("Credits", s_Manager.gameObject, false, -2);
-        // Top left, clear of where gems, clouds, tutorial items and the menu gem can be; it scrolls up to y 2.5.
-        GameObject scroll = Obj("CreditsText", credits, -1, 0.72f, 1.3f);
+        GameObject credits = Panel<UIPanel>("Credits", s_Manager.gameObject);
+        // Top left; it scrolls up to y 2.5.
+        GameObject scroll = Obj("CreditsText", credits, -1, 0.72f);
         Touchable(Art(scroll), 0.8f, 0.2f);
         CreditScroll creditScroll = Add<CreditScroll>(scroll);
         creditScroll.m_xMin = -1;
@@ -140,10 +137,12 @@ public static partial class GameScene
         gui.m_tElders = new Texture[n];
         gui.m_LevelIndicators = new GameObject[n];
         gui.m_LevelItems = new GameObject[n];
+        // The strip of level panels, one up at a time: the arrows bring in the next or the last one.
+        GameObject strip = Obj("LevelStrip", select);
+        UIPanelManager stripManager = Add<UIPanelManager>(strip);
         for (int i = 0; i < n; i++)
         {
-            // The game slid this strip of level panels; here they all stand and the arrows pick the current one.
-            GameObject level = Panel<UIPanel>("Level_" + LevelNames[i], select, true);
+            GameObject level = Panel<UIPanel>("Level_" + LevelNames[i], strip, i == 0);
             gui.m_pLevelSelectPanels[i] = level.GetComponent<UIPanel>();
             gui.m_tLevelUnlocked[i] = Tex("LevelSelect/" + LevelNames[i]);
             gui.m_tElders[i] = Tex("Elders/Elder_" + LevelNames[i]);
@@ -169,7 +168,12 @@ public static partial class GameScene
         gui.m_LevelSelectHighScoreValue = Label("HighScoreValue", select);
         gui.m_LevelSelectElderMessage = Label("ElderMessage", select);
         gui.m_goElders = Art(Obj("ElderPortrait", select)).gameObject;
-        gui.m_Arrows = Buttons(select, gui, "RightArrow:MoveRight:>", "LeftArrow:MoveLeft:<");
+        UIBtnChangePanel right = Control<UIBtnChangePanel>("RightArrow", select, gui, "MoveRight", ">");
+        UIBtnChangePanel left = Control<UIBtnChangePanel>("LeftArrow", select, gui, "MoveLeft", "<");
+        right.panelManager = left.panelManager = stripManager;
+        right.changeType = UIBtnChangePanel.ChangeType.Forward;
+        left.changeType = UIBtnChangePanel.ChangeType.Back;
+        gui.m_Arrows = new UIButton[] { right, left };
         gui.m_NewLevelNotification = new[] { Art(Obj("NewLevelRight", select)).gameObject, Art(Obj("NewLevelLeft", select)).gameObject };
         gui.m_NewLevelNotificationLabel = new[] { Label("NewLevelRightLabel", select, "New!"), Label("NewLevelLeftLabel", select, "New!") };
         UIButton[] buttons = Buttons(select, gui, "ShopButton>Store:GoToStore:Shop", "QuestsButton>Quests:MiniQuestsButtonClicked:Quests",
@@ -181,11 +185,11 @@ public static partial class GameScene
     // Instructions, fuel pod, HUD with pause menu, quest results, results, Mother Nog menu; the level's prefabs.
     static void BuildLevelPanels(GUIHandling gui)
     {
-        GameObject instructions = Panel<UIPanel>("InstructionPanel", s_Manager.gameObject, false, -1);
+        GameObject instructions = Panel<UIPanel>("InstructionPanel", s_Manager.gameObject);
         gui.m_pInstructionPanel = instructions.GetComponent<UIPanel>();
         gui.m_QuestItems = QuestItems(instructions);
         Label("InstructionText", instructions, "Drag the gem to Nog to start your quest!");
-        GameObject menuGem = gui.m_MenuItem = Obj("MenuGem", instructions, 0, 0.4255654f, 1.2f);
+        GameObject menuGem = gui.m_MenuItem = Obj("MenuGem", instructions, 0, 0.4255654f);
         Touchable(Art(menuGem), 0.2f, 0.2f);
         Add<InstructionMenuItem>(menuGem).m_SelectSound = Clip("Audio/Gulp", 0.3f);
         Buttons(instructions, gui, "BackButton>LevelSelect::Back");
@@ -244,7 +248,7 @@ public static partial class GameScene
 
         GameObject motherNog = Panel<UIPanel>("MotherNogPanel", s_Manager.gameObject);
         Buttons(motherNog, gui, "SpinButton:DismissMoNogPanel:Spin The Wheel", "GetAmuletsButton:BuyMoreAmulets:Get Amulets",
-            "MapButton:ToLevelSelectFromMoNogMenu:Map", "BackButton:OnBackFromMoNog:Back");
+            "MapButton>LevelSelect:ToLevelSelectFromMoNogMenu:Map", "BackButton:OnBackFromMoNog:Back");
 
         gui.m_MenuCoinsLabels = new[] { Label("LevelSelectGems", s_Manager.transform.Find("LevelSelect").gameObject),
             s_Manager.transform.Find("Store/StoreGems").GetComponent<SpriteText>(), Label("ResultsGems", complete),
@@ -304,13 +308,14 @@ public static partial class GameScene
         GameObject bag = Obj("NogBag", nog, 0, -0.11f, 0);
         Touchable(Art(bag), 0.45f, 0.6f); // tall enough to catch the UFO game's gems over Nog
 
-        // The level's items live in the HUD panel: out of sight with it. Things touched outside a level sit nearer
-        // the camera than the items (z 1), so that items left from the last level never catch their touches.
+        // The level's items live in the HUD panel: out of sight with it, in front of the background.
         GameObject hud = s_Manager.transform.Find("HUDPanel").gameObject;
         GameObject group = Obj("ItemGroup", hud, 0, 0, 1);
         ItemGroup items = Add<ItemGroup>(group);
         items.m_Bounds = new[] { new Vector3(0.4f, 0.1f, 0), new Vector3(0.9f, 0.55f, 0) };
-        items.m_ItemBag = Add<ItemBag>(bag);
+        ItemBag itemBag = items.m_ItemBag = Add<ItemBag>(bag);
+        itemBag.m_PointLabel = Label("BagScore", hud);
+        itemBag.m_MultiplierLabel = Label("BagMultiplier", hud);
         GameObject portal = Prefab("PortalEffect");
         Art(portal);
         // In the order UpdatePowerupSpawnRates reads them; odds as the Luck table's first level.
@@ -367,7 +372,7 @@ public static partial class GameScene
 
         Add<PowerupManager>(Obj("PowerupManager", null));
         gui.m_MiniQuestTracking = Add<MiniQuestTracking>(Obj("MiniQuestTracking", null));
-        GameObject floating = Prefab("FloatingText");
+        GameObject floating = itemBag.m_FloatingText = Prefab("FloatingText");
         Add<SpriteText>(floating);
         Add<FloatingText>(floating);
 
@@ -621,9 +626,9 @@ public static partial class GameScene
     }
 
     // A panel (UIPanel or UIBistateInteractivePanel) under parent, out of sight unless shown.
-    static GameObject Panel<T>(string name, GameObject parent, bool shown = false, float z = 0) where T : UIPanelBase
+    static GameObject Panel<T>(string name, GameObject parent, bool shown = false) where T : UIPanelBase
     {
-        GameObject go = Obj(name, parent, 0, 0, z);
+        GameObject go = Obj(name, parent);
         T panel = Add<T>(go);
         if (!shown)
             panel.Dismiss();

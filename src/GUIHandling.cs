@@ -735,10 +735,10 @@ public class GUIHandling : MonoBehaviour
 
     void SetQuests()
     {
+        int iLevel = Random.Range(0, LevelManager.Instance.HighestLevelUnlocked);
         for (int i = 0; i < m_QuestItems.Length; i++)
         {
             m_iQuestNumber[i] = -1;
-            int iLevel = Random.Range(0, LevelManager.Instance.HighestLevelUnlocked);
             int iQuestNumberChoices = Random.Range(0, LevelManager.Instance.m_LevelInfo[iLevel].m_MiniQuestInfo.Length);
 
             if (i > 0)
@@ -1593,6 +1593,11 @@ public class GUIHandling : MonoBehaviour
         m_iMultiplierCount = 0;
     }
 
+    void HidePauseButton(bool tf)
+    {
+        m_PauseBtn.Hide(tf);
+    }
+
     void OnElderRevealLevel(int level)
     {
         m_ElderRevealHolder = GameObject.Instantiate(m_ElderReveal) as GameObject;
@@ -1992,6 +1997,7 @@ public class GUIHandling : MonoBehaviour
 
         Messenger.AddListener("ShowGetMoreGemsPanel", DismissToBuyMoreGems);
         Messenger.AddListener("ShowGetMoreAmuletsPanel", BuyMoreAmulets);
+        Messenger<bool>.AddListener("HidePauseButton", HidePauseButton);
     }
 
     // Unsubscribe from event broadcasts
@@ -2046,6 +2052,7 @@ public class GUIHandling : MonoBehaviour
 
         Messenger.RemoveListener("ShowGetMoreGemsPanel", DismissToBuyMoreGems);
         Messenger.RemoveListener("ShowGetMoreAmuletsPanel", BuyMoreAmulets);
+        Messenger<bool>.RemoveListener("HidePauseButton", HidePauseButton);
     }
 
     #region Profile Functionality

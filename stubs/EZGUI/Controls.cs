@@ -112,6 +112,8 @@ public class UIBtnChangePanel : UIButton
 		BringInImmediate,
 		Dismiss,
 		DismissImmediate,
+		Forward,
+		Back,
 	}
 
 	public UIPanelManager panelManager;
@@ -126,6 +128,8 @@ public class UIBtnChangePanel : UIButton
 		{
 			case ChangeType.BringIn: panelManager.BringIn(panel); break;
 			case ChangeType.BringInImmediate: panelManager.BringInImmediate(panel); break;
+			case ChangeType.Forward: panelManager.MoveForward(); break;
+			case ChangeType.Back: panelManager.MoveBack(); break;
 			default: panelManager.Dismiss(); break;
 		}
 	}

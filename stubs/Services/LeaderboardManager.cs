@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class LeaderboardManager
 {
-	static LeaderboardManager s_Instance;
+	internal static LeaderboardManager s_Instance;
 	public static LeaderboardManager Instance { get { return s_Instance ?? (s_Instance = new LeaderboardManager()); } }
 
 	public bool m_UseLeaderboards = true;

@@ -30,6 +30,8 @@ namespace UnityEngine
             PlayerPrefs.SetFile(null);
             Resources.ClearCache();
             global::Messenger.Cleanup();
+            global::Billing.PayNextPurchase = false;
+            global::LeaderboardManager.s_Instance = null;
             s_Lines.Clear();
         }
 

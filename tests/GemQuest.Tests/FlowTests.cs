@@ -140,6 +140,7 @@ public class FlowTests : GameTest
         Assert.Contains("TotalGems: 1", screen);
         Assert.Contains("Gems_lvl" + gem[7] + ": 1", screen);
         Assert.Contains("OverallBestScore: " + Level.GetBestScore(0), screen);
+        Assert.Contains("UniversalScore: " + Level.GetBestScore(0), screen);
         Assert.NotEqual(0, Level.GetBestScore(0));
         Assert.Empty(Errors());
     }

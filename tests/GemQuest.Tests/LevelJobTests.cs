@@ -15,14 +15,17 @@ public class LevelJobTests : GameTest
         Tap("PlayButton_Farm");
         Wait(18.5f); // the reveal plays before it can be tapped
         Tap("TapToContinue");
-        for (int step = 0; step < 40 && !Level.IsLevelRunning; step++)
+        for (int step = 0; step < 80 && !Level.IsLevelRunning; step++)
         {
             string touched = null;
             foreach (KeyValuePair<string, GameObject> t in Player.Touchables())
                 if (t.Key.StartsWith("TutorialGem") || t.Key.StartsWith("TutorialYolk"))
                 {
                     touched = t.Key;
-                    Drag(t.Key, "NogBag");
+                    if (t.Key.StartsWith("TutorialYolk"))
+                        Tap(t.Key);
+                    else
+                        Drag(t.Key, "NogBag");
                     break;
                 }
             if (touched == null)
@@ -33,8 +36,7 @@ public class LevelJobTests : GameTest
                         Tap(t.Key);
                         break;
                     }
-            Wait(9f); // a matched strip slides out for 8 s
-
+            Wait(2f); // a player's pace: the next gem goes in while a matched strip still slides out
         }
         Assert.True(Level.IsLevelRunning);
         Assert.Equal("Played", PlayerPrefs.GetString("TutorialToggle"));

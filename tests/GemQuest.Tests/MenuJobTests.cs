@@ -1,5 +1,5 @@
 // The jobs that run from the menus through the first commit's code alone: the store's power-ups and pods, the
-// prize wheel's cash-in, the credits, the leaderboard, achievements and links.
+// prize wheel's cash-in, the credits, the leaderboard, achievements and links, the ending.
 using UnityEngine;
 using Xunit;
 
@@ -58,6 +58,7 @@ public class MenuJobTests : GameTest
         Tap("PlayButton");
         Wait(1.5f);
         Tap("RightArrow");
+        Assert.Contains("panels: LevelSelect, Level_Field\n", Screen());
         Tap("LevelButton_Field");
         Assert.Contains("GemsWarning", Screen());
         Tap("OkButton");
@@ -101,18 +102,29 @@ public class MenuJobTests : GameTest
     }
 
     [Fact]
-    public void LeaderboardsAchievementsAndLinksReachTheirServices()
+    public void ALevelsPostsShowOnTheLeaderboardsAndTheLinksOpen()
     {
+        PlayerPrefs.SetString("TutorialToggle", "Played");
         Tap("SkipButton");
-        Level.CheckLevelAchievements();
+        Tap("PlayButton");
+        Wait(1.5f);
+        Tap("PlayButton_Farm");
+        Wait(18.5f); // the reveal plays before it can be tapped
+        Tap("TapToContinue");
+        Wait(2.5f);
+        Wait(Level.CurrentTimeLeft); // not a gem picked up
+        Tap("OkButton"); // the low-fuel help
+        Wait(25f);
+        Tap("MapButton");
+        Tap("MenuButton");
         Tap("LeaderboardButton");
         Tap("AchievementsButton");
         Tap("OptionsButton");
         Tap("MoreAppsButton");
         Tap("RateButton");
         Tap("SoundtrackButton");
-        Assert.Contains("leaderboard: score TotalScore 0", Host.Lines);
-        Assert.Contains("leaderboard: achievement Lethargic 100%", Host.Lines);
+        Assert.Contains("leaderboard:   TotalScore: 0", Host.Lines);
+        Assert.Contains("leaderboard:   Lethargic: 100%", Host.Lines);
         Assert.Contains("url: " + Level.MoreAppsURL, Host.Lines);
         Assert.Contains("url: " + Level.RateThisAppURL, Host.Lines);
         Assert.Contains("url: " + Level.DownloadSoundtrackURL, Host.Lines);
@@ -138,7 +150,7 @@ public class MenuJobTests : GameTest
         Tap("ContinueButton");
         Wait(20f);
         Assert.Contains("MotherNogPanel", Screen());
-        Tap("BackButton");
+        Tap("MapButton");
         Assert.Contains("panels: LevelSelect", Screen());
         Assert.Empty(Errors());
     }

@@ -26,6 +26,7 @@ public class MiniGameTests : GameTest
         Wait(1.5f);
         Assert.True(Level.MiniGameStarted);
         Assert.False(Level.IsLevelRunning);
+        Assert.DoesNotContain("PauseButton", Screen());
         Assert.NotNull(GameObject.Find("MiniGameIntro(Clone)"));
         Wait(3.1f);
         Assert.Null(GameObject.Find("MiniGameIntro(Clone)"));
@@ -51,6 +52,7 @@ public class MiniGameTests : GameTest
         Assert.Null(GameObject.Find("MiniGameIntro(Clone)"));
         Assert.False(Level.MiniGameStarted);
         Assert.True(Level.IsLevelRunning);
+        Assert.Contains("PauseButton", Screen());
         Assert.Empty(Errors());
     }
 

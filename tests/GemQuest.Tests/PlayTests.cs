@@ -42,12 +42,13 @@ public class PlayTests : GameTest
     [Fact]
     public void GemsDraggedInScorePointsTimesTheMultiplierAndCountPerLevel()
     {
-        Play(39);
+        Play(18);
         ItemTypes[] gems = { ItemTypes.Item_lvl1, ItemTypes.Item_lvl2, ItemTypes.Item_lvl3, ItemTypes.Item_lvl2 };
         foreach (ItemTypes gem in gems)
             Drag(Spawned(gem).Key, "NogBag");
         Assert.Equal(5 + 10 + 25 + 10, Level.CurrentLevelPoints);
         Assert.Equal(2, Level.CurrentMultiplier); // the fourth gem raised it
+        Assert.Contains("BagMultiplier: x2", Screen());
         Drag(Spawned(ItemTypes.Item_lvl3).Key, "NogBag");
         Assert.Equal(50 + 25 * 2, Level.CurrentLevelPoints);
         Assert.Contains("FloatingText(Clone)#5: +50", Screen());
@@ -59,7 +60,7 @@ public class PlayTests : GameTest
     [Fact]
     public void XrayUncoversTheGemsUnderClutterUntilItRunsOutAndTeleportSendsATappedGemIn()
     {
-        Play(13);
+        Play(8);
         Item hidden = Hidden();
         Renderer clutter = GameObject.Find("Clutter(Clone)").renderer;
         Assert.False(Touchable(hidden));
@@ -82,18 +83,22 @@ public class PlayTests : GameTest
     public void AFuelCanisterAddsItsSecondsAndAnAmuletAddsOne()
     {
         Play(1779);
-        float end = Time.time + Level.CurrentTimeLeft;
+        float end = Time.time + Level.CurrentTimeLeft, total = Level.TotalLevelTime;
         Drag(Spawned(ItemTypes.Item_time).Key, "NogBag");
         Assert.Equal(end + Level.m_PowerupInfo[3].m_Value[0], Time.time + Level.CurrentTimeLeft, 3);
+        Assert.Equal(total + Level.m_PowerupInfo[3].m_Value[0], Level.TotalLevelTime);
         Drag(Spawned(ItemTypes.Item_Amulet).Key, "NogBag");
         Assert.Equal(1, Level.CurrentAmulets);
         Assert.Equal(0, Level.CurrentLevelPoints);
     }
 
     [Fact]
-    public void AQuestCompletesAndItsRewardReachesTheResults()
+    public void AQuestShownIsCheckedAsItsLevelsAndItsRewardReachesTheResultsAndTheLeaderboard()
     {
-        Play(426); // quest 4 of the Farm: pick up 5 regular gems, 500 points
+        Level.UnlockLevel(1); // the quests come from the Farm or the Field, all three from one
+        Play(426); // the Farm's: Coin Tossing (pick up 5 regular gems, 500 points) among them
+        foreach (GameObject quest in Find<GUIHandling>().m_QuestItems)
+            Assert.Contains(Level.m_LevelInfo[0].m_MiniQuestInfo, q => q.m_sTitle == quest.GetComponent<MiniQuestItemHandler>().m_Title.Text);
         for (int i = 0; i < 5; i++)
             Drag(Spawned(ItemTypes.Item_lvl1).Key, "NogBag");
         Assert.Contains("QuestNotifyTitle: Coin Tossing", Screen());
@@ -103,6 +108,7 @@ public class PlayTests : GameTest
         Wait(Level.CurrentTimeLeft + 12f);
         Assert.Contains("panels: MapComplete", Screen());
         Assert.Contains("ScoreLabel: " + (points + 500), Screen());
+        Assert.Contains("leaderboard: score Farm " + (points + 500), Host.Lines);
         Assert.Empty(Errors());
     }
 
@@ -119,7 +125,7 @@ public class PlayTests : GameTest
     [Fact]
     public void AHiddenGemCannotBeDraggedBeforeItsClutterIsTapped()
     {
-        Play(13);
+        Play(20);
         Item hidden = Hidden();
         Assert.False(Touchable(hidden));
         Drag("Clutter(Clone)", "NogBag");
@@ -135,7 +141,7 @@ public class PlayTests : GameTest
     [Fact]
     public void TwoOfAKindThenAnotherIsNoMatchAndThreeInARowAre()
     {
-        Play(174);
+        Play(1);
         ItemTypes[] gems = { ItemTypes.Item_lvl1, ItemTypes.Item_lvl1, ItemTypes.Item_lvl2, ItemTypes.Item_lvl2 };
         foreach (ItemTypes gem in gems)
             Drag(Spawned(gem).Key, "NogBag");

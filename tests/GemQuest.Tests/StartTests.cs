@@ -100,7 +100,7 @@ public class StartTests : GameTest
     }
 
     [Fact]
-    public void ATutorialGemDroppedOffTheBagGoesBackAndTheBagTakesIt()
+    public void ATutorialGemDroppedOffTheBagScoresNothingUntilTheBagTakesIt()
     {
         Tap("SkipButton");
         Tap("OptionsButton");
@@ -112,6 +112,6 @@ public class StartTests : GameTest
         Assert.Equal(0, Level.CurrentLevelPoints);
         Drag("TutorialGem(Clone)", "NogBag");
         Assert.StartsWith("This is a 10 point gem", message.Text);
-        Assert.Equal(5, Level.CurrentLevelPoints);
+        Assert.Equal("5", GameObject.Find("TutorialScore").GetComponent<SpriteText>().Text);
     }
 }

@@ -25,12 +25,10 @@ public class CameraHUD : MonoBehaviour
         return m_Camera.ScreenToWorldPoint(new Vector3(position.x, position.y, depth));
     }
 
-    // the point at the touch's horizontal position, on the camera's horizontal centre line
+    // the point under the touch (its callers keep the horizontal position)
     public Vector3 HUDScreenToHorizontalWorldPoint(Vector2 position, float depth)
     {
-        Vector3 point = HUDScreenToWorldPoint(position, depth);
-        point.y = transform.position.y;
-        return point;
+        return HUDScreenToWorldPoint(position, depth);
     }
 
     public Ray HUDWorldPointToRay(Vector3 position)

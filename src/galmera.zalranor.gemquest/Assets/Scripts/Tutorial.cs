@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-/// <summary>
-/// What phase of the tutorial level are we in?
-/// </summary>
 public enum TutorialPhase
 {
     Phase0_5ptItem,
@@ -454,6 +451,12 @@ public class Tutorial : GalmeraBehaviour
         LevelManager.Instance.ResetLevel();
     }
 
+    void OnUpdateTutorialBag()
+    {
+        m_PointLabel.Text = LevelManager.Instance.CurrentLevelPoints.ToString();
+        m_MultiplierLabel.Text = "x" + LevelManager.Instance.CurrentMultiplier;
+    }
+
     void SetStartedFromButton(bool tf)
     {
         m_bStartedFromButton = tf;
@@ -558,6 +561,7 @@ public class Tutorial : GalmeraBehaviour
                 AudioManager.Instance.PlayOneShot("Match3", 0.0f);
                 m_bMatchSlide = true;
                 m_aMatchItems = new GameObject[1];
+                m_PreviousItem2 = null;
                 Messenger.Broadcast("UpdateTutorialBag");
             }
         }
@@ -700,6 +704,7 @@ public class Tutorial : GalmeraBehaviour
         Messenger<TutorialPhase>.AddListener("SwitchTutorialPhase", OnSwitchTutorialPhase);
         Messenger<bool>.AddListener("TutorialStartedFromButton", SetStartedFromButton);
         Messenger.AddListener("ResetLevel", OnResetLevel);
+        Messenger.AddListener("UpdateTutorialBag", OnUpdateTutorialBag);
     }
 
     void OnDisable()
@@ -708,6 +713,7 @@ public class Tutorial : GalmeraBehaviour
         Messenger<TutorialPhase>.RemoveListener("SwitchTutorialPhase", OnSwitchTutorialPhase);
         Messenger<bool>.RemoveListener("TutorialStartedFromButton", SetStartedFromButton);
         Messenger.RemoveListener("ResetLevel", OnResetLevel);
+        Messenger.RemoveListener("UpdateTutorialBag", OnUpdateTutorialBag);
     }
     #endregion
 }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 /// <summary>
 /// A tutorial item: dragged to Nog's bag (tapped once teleporting) it scores its points, shows gems in the
 /// match-three strip, and the last item of its phase switches the tutorial to m_TutorialPhase.
-/// Dropped anywhere else it goes back to where it was.
 /// </summary>
 public class TutorialItem : TouchHandler
 {
@@ -18,7 +17,6 @@ public class TutorialItem : TouchHandler
 
     private int m_iFingerId = -1;
     private Vector3 m_OriginalScale = Vector3.one;
-    private Vector3 m_vStartPosition;
 
     public void SetTeleport(bool teleport)
     {
@@ -37,23 +35,24 @@ public class TutorialItem : TouchHandler
                 }
                 else if (phase == TouchPhase.Ended)
                 {
+                    m_iFingerId = -1;
                     MoveToTouchPosition(position);
+                    SetDragging(false);
                     Ray ray = CameraHUD.m_Singleton.HUDWorldPointToRay(transform.position);
                     if (GameObject.Find("NogBag").GetComponent<ItemBag>().IsOverObject(ray))
                         ItemInBag();
-                    else
-                        ReturnItem();
                 }
                 else if (phase == TouchPhase.Canceled)
                 {
-                    ReturnItem();
+                    m_iFingerId = -1;
+                    SetDragging(false);
                 }
                 return true;
             }
         }
-        else if (phase == TouchPhase.Began && collider.enabled && CheckOverHandler(position))
+        else if (phase == TouchPhase.Began && CheckOverHandler(position))
         {
-            if (m_bTeleport)
+            if (m_bTeleport || m_ItemType == TutorialItemTypes.MiniGame)
             {
                 AudioManager.Instance.PlayOneShot("portalSound", 0.3f);
                 ItemInBag();
@@ -61,20 +60,12 @@ public class TutorialItem : TouchHandler
             else
             {
                 m_iFingerId = iFingerId;
-                m_vStartPosition = transform.position;
                 SetDragging(true);
                 AudioManager.Instance.PlayOneShot(m_SelectSound, 0f);
             }
             return true;
         }
         return false;
-    }
-
-    void ReturnItem()
-    {
-        m_iFingerId = -1;
-        SetDragging(false);
-        transform.position = m_vStartPosition;
     }
 
     void ItemInBag()
@@ -84,6 +75,7 @@ public class TutorialItem : TouchHandler
         Destroy(gameObject);
 
         LevelManager.Instance.IncreaseLevelPoints(m_Points);
+        Messenger.Broadcast("UpdateTutorialBag");
         if (m_ItemType <= TutorialItemTypes.Item_lvl5)
             Messenger<TutorialItemTypes>.Broadcast("SendTutorialItemType", m_ItemType);
 

@@ -1,13 +1,16 @@
 using UnityEngine;
 
 /// <summary>
-/// Nog's bag ("NogBag"): items dropped over its collider go in; Yolk starts a mini-game.
+/// Nog's bag ("NogBag"): items dropped over its collider go in; Yolk starts a mini-game. Its labels show the
+/// level's points and multiplier.
 /// </summary>
 public class ItemBag : MonoBehaviour
 {
     public GameObject m_FloatingText;
     public GameObject m_MiniGameIntro;
     public GameObject[] m_MiniGames;
+    public SpriteText m_PointLabel;
+    public SpriteText m_MultiplierLabel;
 
     int m_iQuestLevel;
     int[] m_iQuestNumber = new int[3];
@@ -44,7 +47,11 @@ public class ItemBag : MonoBehaviour
             }
         }
         else if (item.m_ItemType == ItemTypes.Item_time)
-            LevelManager.Instance.IncreaseTimer(LevelManager.Instance.m_PowerupInfo[3].m_Value[LevelManager.Instance.m_PowerupInfo[3].m_Level]);
+        {
+            float fuel = LevelManager.Instance.m_PowerupInfo[3].m_Value[LevelManager.Instance.m_PowerupInfo[3].m_Level];
+            LevelManager.Instance.IncreaseTimer(fuel);
+            LevelManager.Instance.SetTotalLevelTime(fuel);
+        }
         else if (item.m_ItemType == ItemTypes.Item_Amulet)
             LevelManager.Instance.AddToAmulets(1);
         else if (item.m_ItemType == ItemTypes.Powerup_Xray || item.m_ItemType == ItemTypes.Powerup_Teleport)
@@ -58,6 +65,18 @@ public class ItemBag : MonoBehaviour
 
         for (int i = 0; i < m_iQuestNumber.Length; i++)
             Messenger<int, int, int>.Broadcast("CheckMiniQuests", m_iQuestLevel, m_iQuestNumber[i], i);
+        OnUpdateBag();
+    }
+
+    void OnUpdateBag()
+    {
+        m_PointLabel.Text = LevelManager.Instance.CurrentLevelPoints.ToString();
+        OnNewMultiplier(LevelManager.Instance.CurrentMultiplier);
+    }
+
+    void OnNewMultiplier(float multiplier)
+    {
+        m_MultiplierLabel.Text = "x" + multiplier;
     }
 
     void SetMiniQuestNumbers(int level, int quest, int slot)
@@ -92,6 +111,7 @@ public class ItemBag : MonoBehaviour
     {
         LevelManager.Instance.SetMiniGameStarted(false);
         LevelManager.Instance.ResumeLevel();
+        Messenger<bool>.Broadcast("HidePauseButton", false);
     }
 
     void OnCountDownMiniGamePoints(int points)
@@ -110,6 +130,9 @@ public class ItemBag : MonoBehaviour
         Messenger<int>.AddListener("StartOutro", OnStartOutro);
         Messenger.AddListener("EndMiniGame", OnEndMiniGame);
         Messenger<int>.AddListener("CountDownMiniGamePoints", OnCountDownMiniGamePoints);
+        Messenger.AddListener("UpdateBag", OnUpdateBag);
+        Messenger.AddListener("ResetLevel", OnUpdateBag);
+        Messenger<float>.AddListener("NewMultiplier", OnNewMultiplier);
     }
 
     void OnDisable()
@@ -123,5 +146,8 @@ public class ItemBag : MonoBehaviour
         Messenger<int>.RemoveListener("StartOutro", OnStartOutro);
         Messenger.RemoveListener("EndMiniGame", OnEndMiniGame);
         Messenger<int>.RemoveListener("CountDownMiniGamePoints", OnCountDownMiniGamePoints);
+        Messenger.RemoveListener("UpdateBag", OnUpdateBag);
+        Messenger.RemoveListener("ResetLevel", OnUpdateBag);
+        Messenger<float>.RemoveListener("NewMultiplier", OnNewMultiplier);
     }
 }

@@ -1163,6 +1163,7 @@ public class LevelManager : GalmeraBehaviour
 		{
 			m_iMiniGameBestScore = m_iMiniGameScore;
 		}
+		m_fUniversalScore += m_fLevelPoints;
 		
 		// store value in prefs
 		SavePrefs();
@@ -1386,7 +1387,7 @@ public class LevelManager : GalmeraBehaviour
 	public void CheckLevelAchievements()
 	{
 		// level scores
-		if(m_fLevelPoints > m_LevelInfo[CurrentLevel].m_BestScore)
+		if(m_bNewHighScore)
 		{
 			m_bNewHighScore = true;
 			m_LevelInfo[CurrentLevel].m_BestScore = m_fLevelPoints;
