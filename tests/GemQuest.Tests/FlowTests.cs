@@ -4,25 +4,6 @@ using Xunit;
 
 public class FlowTests : GameTest
 {
-    // A player who has done the tutorial, at the level select.
-    static void ToLevelSelect()
-    {
-        PlayerPrefs.SetString("TutorialToggle", "Played");
-        Tap("SkipButton");
-        Tap("PlayButton");
-        Wait(1.5f);
-    }
-
-    // The Farm's first visit: the elder reveal, then the level once Nog has crashed in.
-    static void PlayFarm()
-    {
-        ToLevelSelect();
-        Tap("PlayButton_Farm");
-        Wait(18.5f); // the reveal plays before it can be tapped
-        Tap("TapToContinue");
-        Wait(2.5f);
-    }
-
     [Fact]
     public void TheIntroEndsOnTheMainMenuAndPlayGoesToTheLevelSelect()
     {

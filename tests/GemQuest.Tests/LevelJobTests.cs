@@ -48,11 +48,8 @@ public class LevelJobTests : GameTest
     // A player who has done the tutorial and seen the Farm's reveal, at the Farm's fuel pod panel.
     static void ToFuelPodPanel()
     {
-        PlayerPrefs.SetString("TutorialToggle", "Played");
         Level.ShowElderReveal(1);
-        Tap("SkipButton");
-        Tap("PlayButton");
-        Wait(1.5f);
+        ToLevelSelect();
         Tap("PlayButton_Farm");
         Drag("MenuGem", "NogBag");
     }

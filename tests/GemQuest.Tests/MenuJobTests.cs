@@ -54,9 +54,7 @@ public class MenuJobTests : GameTest
     [Fact]
     public void ALevelIsUnlockedWithGemsButNotWhenTooPoorOrBeforeTheOneBeforeIt()
     {
-        Tap("SkipButton");
-        Tap("PlayButton");
-        Wait(1.5f);
+        ToLevelSelect();
         Tap("RightArrow");
         Assert.Contains("panels: LevelSelect, Level_Field\n", Screen());
         Tap("LevelButton_Field");
@@ -104,14 +102,7 @@ public class MenuJobTests : GameTest
     [Fact]
     public void ALevelsPostsShowOnTheLeaderboardsAndTheLinksOpen()
     {
-        PlayerPrefs.SetString("TutorialToggle", "Played");
-        Tap("SkipButton");
-        Tap("PlayButton");
-        Wait(1.5f);
-        Tap("PlayButton_Farm");
-        Wait(18.5f); // the reveal plays before it can be tapped
-        Tap("TapToContinue");
-        Wait(2.5f);
+        PlayFarm();
         Wait(Level.CurrentTimeLeft); // not a gem picked up
         Tap("OkButton"); // the low-fuel help
         Wait(25f);
@@ -133,11 +124,8 @@ public class MenuJobTests : GameTest
     [Fact]
     public void AfterOgWorldTheEndingRunsToMotherNogsMenuAndBackToTheMap()
     {
-        PlayerPrefs.SetString("TutorialToggle", "Played");
         Level.UnlockLevel(4);
-        Tap("SkipButton");
-        Tap("PlayButton");
-        Wait(1.5f);
+        ToLevelSelect();
         for (int i = 0; i < 4; i++)
             Tap("RightArrow");
         Tap("PlayButton_OgWorld");

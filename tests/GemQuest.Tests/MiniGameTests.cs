@@ -5,15 +5,12 @@ using Xunit;
 
 public class MiniGameTests : GameTest
 {
-    // The Farm reached as FlowTests.PlayFarm reaches it, every item it spawns Yolk in his cloud; Yolk tapped, flown
+    // The Farm reached as PlayFarm reaches it, every item it spawns Yolk in his cloud; Yolk tapped, flown
     // into the bag (yolk_flyAway, 1.5 s) and his intro played (3 s). The seed, set before Yolk reaches the bag, picks
     // the game: 1 UFO, 3 Eggipede, 0 EggBreak, 2 PokeBunny.
     static void MiniGame(int seed)
     {
-        PlayerPrefs.SetString("TutorialToggle", "Played");
-        Tap("SkipButton");
-        Tap("PlayButton");
-        Wait(1.5f);
+        ToLevelSelect();
         Tap("PlayButton_Farm");
         foreach (ItemDescription item in Find<ItemGroup>().m_ItemDescription)
             item.m_OddsOfSpawning = 0;

@@ -10,10 +10,7 @@ public class PlayTests : GameTest
     // reveal is tapped away, picks the quests and the first gems.
     static void Play(int seed)
     {
-        PlayerPrefs.SetString("TutorialToggle", "Played");
-        Tap("SkipButton");
-        Tap("PlayButton");
-        Wait(1.5f);
+        ToLevelSelect();
         Tap("PlayButton_Farm");
         Wait(18.5f); // the reveal plays before it can be tapped
         Host.Seed(seed);
