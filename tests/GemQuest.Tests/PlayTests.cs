@@ -100,12 +100,14 @@ public class PlayTests : GameTest
             Drag(Spawned(ItemTypes.Item_lvl1).Key, "NogBag");
         Assert.Contains("QuestNotifyTitle: Coin Tossing", Screen());
         int points = Level.CurrentLevelPoints;
+        Level.m_LevelInfo[0].m_BestScore = points + 250; // beaten only with the reward
         Wait(Level.CurrentTimeLeft - 9f);
         Tap("OkButton");
         Wait(Level.CurrentTimeLeft + 12f);
         Assert.Contains("panels: MapComplete", Screen());
         Assert.Contains("ScoreLabel: " + (points + 500), Screen());
         Assert.Contains("leaderboard: score Farm " + (points + 500), Host.Lines);
+        Assert.Equal(points + 500, Level.UniversalScore);
         Assert.Empty(Errors());
     }
 

@@ -1163,7 +1163,6 @@ public class LevelManager : GalmeraBehaviour
 		{
 			m_iMiniGameBestScore = m_iMiniGameScore;
 		}
-		m_fUniversalScore += m_fLevelPoints;
 		
 		// store value in prefs
 		SavePrefs();
@@ -1386,8 +1385,9 @@ public class LevelManager : GalmeraBehaviour
 	
 	public void CheckLevelAchievements()
 	{
+		m_fUniversalScore += m_fLevelPoints;
 		// level scores
-		if(m_bNewHighScore)
+		if(m_fLevelPoints >= m_LevelInfo[CurrentLevel].m_BestScore)
 		{
 			m_bNewHighScore = true;
 			m_LevelInfo[CurrentLevel].m_BestScore = m_fLevelPoints;
