@@ -284,7 +284,7 @@ public class GUIHandling : MonoBehaviour
 
     void BringInCredits()
     {
-        Analytics.logEvent("BringInOptions");
+        Analytics.logEvent("BringInCredits");
         Messenger.Broadcast("BeginStartingFour");
         m_MainMenu.Hide();
     }
@@ -1185,7 +1185,7 @@ public class GUIHandling : MonoBehaviour
                             m_NewLevelNotification[0].renderer.enabled = true;
                             m_NewLevelNotificationLabel[0].renderer.enabled = true;
 
-                            if (LevelManager.Instance.CurrentCoins >= LevelManager.Instance.m_LevelInfo[LevelManager.Instance.CurrentLevel].m_iPointsNeededToUnlock)
+                            if (LevelManager.Instance.CurrentCoins >= LevelManager.Instance.m_LevelInfo[i].m_iPointsNeededToUnlock)
                             {
                                 m_LevelSelectButtons[i].SetTexture(m_tLevelLockedCanBuy);
                             }

@@ -20,7 +20,7 @@ public class PrecipitationParticles : GalmeraBehaviour {
 		for(int i = 1; i < p_PrecipPrefab.Length; ++i)
 		{
 			if(p_PrecipPrefab[i] == null)
-				return;
+				continue;
 			
 			p_PrecipPrefab[i].renderer.enabled = false;
 		

@@ -96,6 +96,7 @@ public class FlowTests : GameTest
     [Fact]
     public void ALoadedLevelShowsItsWeather()
     {
+        Find<PrecipitationParticles>().p_PrecipPrefab[1] = null; // the Field has none
         Renderer farm = GameObject.Find("Weather_Farm").renderer;
         Assert.False(farm.enabled);
         PlayFarm();

@@ -73,6 +73,17 @@ public class MiniGameTests : GameTest
         Assert.Equal(-0.98f, nog.position.x, 3);
         Assert.False(nog.GetComponent<Collider>().enabled);
         AssertLevelRunsAgain();
+
+        // A second UFO game in the same level: its gem adds to the first one's at the level's end.
+        Host.Seed(1);
+        Tap("Yolk(Clone)#1");
+        Wait(6.2f);
+        Drag("Nog", "UFOGem(Clone)");
+        Play<UFOGame>();
+        int items = 0;
+        for (int i = 0; i < 5; i++)
+            items += Level.GetMiniGameItemsByType(i);
+        Assert.Equal(2, items);
     }
 
     [Fact]
@@ -140,5 +151,17 @@ public class MiniGameTests : GameTest
         Play<PokeBunnyGame>();
         Assert.Equal(10 + gift.Points, Level.CurrentLevelPoints);
         AssertLevelRunsAgain();
+    }
+
+    [Fact]
+    public void WithYolksHelpUpgradedTheBunnysGiftsAndTheirPathsAreGoneWhenTheGameEnds()
+    {
+        Level.m_PowerupInfo[0].m_Level = 1;
+        MiniGame(2);
+        Tap("Bunny");
+        Assert.Equal(2, Object.FindObjectsOfType(typeof(PokeBunnyItem)).Length);
+        Play<PokeBunnyGame>();
+        Assert.Null(Find<PokeBunnyItem>());
+        Assert.Null(GameObject.Find("BunnyPath0(Clone)"));
     }
 }

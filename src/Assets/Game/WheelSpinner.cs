@@ -104,6 +104,7 @@ public class WheelSpinner : TouchHandler
 					m_InstructionLabel.renderer.enabled = false;
 					m_FinalPrizeAmount.renderer.enabled = true;
 					m_FinalPrizeEquation.renderer.enabled = true;
+					m_iFingerId = -1;
 
 					if (!m_WheelMultiplier.GetSpinState)
 					{
@@ -125,8 +126,6 @@ public class WheelSpinner : TouchHandler
                     
 						m_Wheel.SetSpinning(m_fVelocity);
 						m_WheelMultiplier.SetSpinning(m_fVelocity); 
-
-						m_iFingerId = -1;
 
 						LevelManager.Instance.SubFromAmulets(1);
 					}

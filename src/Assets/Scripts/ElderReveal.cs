@@ -70,9 +70,9 @@ public class ElderReveal : GalmeraBehaviour
 	
 		if(m_bFadeIn)
 		{
+			m_fFadeInTime += Time.deltaTime / m_fFadeInLength;
 			for(int i = 0; i < m_ItemPointValue.Length; i++)
 			{
-				m_fFadeInTime += Time.deltaTime / m_fFadeInLength;
 				m_ItemPointValue[i].renderer.material.color = Color.Lerp(m_cNoAlpha, m_cFullAlpha, m_fFadeInTime);
 			}
 			

@@ -17,6 +17,7 @@ public class Follow : GalmeraBehaviour
 			if(vl.renderer.isVisible)
 			{
 				transform.position = Vector3.Lerp(transform.position, m_Target.transform.position + m_Offset, t );
+				break;
 			}
 		}
     }

@@ -161,6 +161,7 @@ public class InputManager : MonoBehaviour
             
             foreach (Touch touch in Input.touches)
             {
+                fb = false;
                 if (m_ModalTouchHandlers.Count > 0)
                 {
                     // modal touch handlers

@@ -48,8 +48,9 @@ public class InstructionMenuItem : TouchHandler
         {
             m_iFingerId = -1;
             m_bCancelTouch = false;
+            SetDragging(false);
         }
-        else if (m_iFingerId > -1)
+        if (m_iFingerId > -1)
         {
             if (iFingerId == m_iFingerId)
             {

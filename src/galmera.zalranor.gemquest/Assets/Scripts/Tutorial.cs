@@ -260,6 +260,7 @@ public class Tutorial : GalmeraBehaviour
             case TutorialPhase.Phase7c_Fuel:
                 m_bExciteElder = true;
                 m_fEndExcite = (Time.time * m_fRate) + 0.5f;
+                m_fFuelLerp = 0.0f;
                 m_bIncreaseFuelGauge = true;
                 m_CurrentCenterpiece.GetComponent<UIButton>().methodToInvoke = "SwitchToXrayPhase";
                 m_ElderMessageText.Text = "See that bar up there? Your fuel gauge went up!";

@@ -22,7 +22,7 @@ public class EggipedeGame : GalmeraBehaviour
         {
             EggipedeItem itemScript = item.GetComponent<EggipedeItem>();
             m_fMiniGamePoints += itemScript.Points;
-            Messenger<int, string>.Broadcast("SetFloatingNumber", Mathf.RoundToInt(m_fMiniGamePoints), itemScript.ItemName);
+            Messenger<int, string>.Broadcast("SetFloatingNumber", Mathf.RoundToInt(itemScript.Points), itemScript.ItemName);
             m_aItems.Remove(item);
             DestroyObject(item);
         }

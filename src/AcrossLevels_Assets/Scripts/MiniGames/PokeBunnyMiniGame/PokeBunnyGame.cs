@@ -172,11 +172,13 @@ public class PokeBunnyGame : TouchHandler
                     for (int i = 0; i < 2; i++)
                     {
                         GameObject newItem = Instantiate(m_Item) as GameObject;
+                        m_aItems.Add(newItem);
 
                         if (m_sSideOfScreen == "r")
                         {
                             GameObject newSpline = Instantiate(m_MainSpline[i]) as GameObject;
                             newSpline.transform.position = transform.position;
+                            newSpline.transform.parent = transform.parent;
                             newItem.GetComponent<SplineController>().SplineRoot = newSpline;
                             m_aPaths.Add(newSpline);
                         }
@@ -184,6 +186,7 @@ public class PokeBunnyGame : TouchHandler
                         {
                             GameObject newSpline = Instantiate(m_MainSpline[i + 3]) as GameObject;
                             newSpline.transform.position = transform.position;
+                            newSpline.transform.parent = transform.parent;
                             newItem.GetComponent<SplineController>().SplineRoot = newSpline;
                             m_aPaths.Add(newSpline);
                         }
@@ -201,11 +204,13 @@ public class PokeBunnyGame : TouchHandler
                         for (int i = 0; i < 3; i++)
                         {
                             GameObject newItem = Instantiate(m_Item) as GameObject;
+                            m_aItems.Add(newItem);
 
                             if (m_sSideOfScreen == "r")
                             {
                                 GameObject newSpline = Instantiate(m_MainSpline[i]) as GameObject;
                                 newSpline.transform.position = transform.position;
+                                newSpline.transform.parent = transform.parent;
                                 newItem.GetComponent<SplineController>().SplineRoot = newSpline;
                                 m_aPaths.Add(newSpline);
                             }
@@ -213,6 +218,7 @@ public class PokeBunnyGame : TouchHandler
                             {
                                 GameObject newSpline = Instantiate(m_MainSpline[i + 3]) as GameObject;
                                 newSpline.transform.position = transform.position;
+                                newSpline.transform.parent = transform.parent;
                                 newItem.GetComponent<SplineController>().SplineRoot = newSpline;
                                 m_aPaths.Add(newSpline);
                             }

@@ -217,6 +217,7 @@ public class ItemGroup : TouchHandler {
     /// </summary>
     private void OnResetLevel()
     {
+        CancelInvoke("Respawn");
         foreach(ItemDescription desc in m_ItemDescription) {
             desc.m_NumberOfItemsSpawned = 0;
         }

@@ -20,7 +20,7 @@ public class EggBreakGame : GalmeraBehaviour {
 		{
 			EggBreakEgg itemScript = item.GetComponent<EggBreakEgg>();
 			m_fMiniGamePoints += itemScript.Points;
-			Messenger<int, string>.Broadcast("SetFloatingNumber", Mathf.RoundToInt(m_fMiniGamePoints), itemScript.ItemName);
+			Messenger<int, string>.Broadcast("SetFloatingNumber", Mathf.RoundToInt(itemScript.Points), itemScript.ItemName);
 			m_aItems.Remove(item);
 			DestroyObject(item);
 		}

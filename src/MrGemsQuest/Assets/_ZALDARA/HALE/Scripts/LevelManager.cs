@@ -186,6 +186,7 @@ public class LevelManager : GalmeraBehaviour
 		
 		// all time stats
 		m_iTotalMatches = reset ? 0 : ProfilePrefs.PlayerPrefs.GetInt("Matches", 0);
+		m_iTotalHiddenItems = reset ? 0 : ProfilePrefs.PlayerPrefs.GetInt("HiddenItems", 0);
 		m_fUniversalScore = reset ? 0 : ProfilePrefs.PlayerPrefs.GetFloat("UniversalScore", 0);
 		m_iTotalAmulets = reset ? 0 : ProfilePrefs.PlayerPrefs.GetInt("TotalAmulets", 0);
 		m_iTotalFuelBoosts = reset ? 0 : ProfilePrefs.PlayerPrefs.GetInt("TotalFuelBoosts", 0);
@@ -235,6 +236,7 @@ public class LevelManager : GalmeraBehaviour
 
 		// all time stats
 		ProfilePrefs.PlayerPrefs.SetInt("Matches", m_iTotalMatches);
+		ProfilePrefs.PlayerPrefs.SetInt("HiddenItems", m_iTotalHiddenItems);
 		ProfilePrefs.PlayerPrefs.SetFloat("UniversalScore", m_fUniversalScore);
 		ProfilePrefs.PlayerPrefs.SetInt("TotalAmulets", m_iTotalAmulets);
 		ProfilePrefs.PlayerPrefs.SetInt("TotalFuelBoosts", m_iTotalFuelBoosts);
@@ -928,7 +930,7 @@ public class LevelManager : GalmeraBehaviour
 		// error checking
 		if(0 <= type && type < 5)
 		{
-			m_iMiniGameItemsByType[type] = e;		
+			m_iMiniGameItemsByType[type] += e;		
 		}
 	}
 
@@ -1034,6 +1036,7 @@ public class LevelManager : GalmeraBehaviour
 		{
 			m_iLevelItems[i] = 0;
 			m_iLevelItemMatches[i] = 0;
+			m_iMiniGameItemsByType[i] = 0;
 		}
 
 		m_iCurrentLevelMatches = 0; // reset item matches
