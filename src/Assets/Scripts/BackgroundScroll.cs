@@ -16,7 +16,7 @@ public class BackgroundScroll : TouchHandler
 	public float[]			m_zPos;
 		
 	private int 			m_iFingerId = -1;
-	private Vector2[] 		m_fOriginal = new Vector2[]{ Vector2.zero ,Vector2.zero ,Vector2.zero };
+	private Vector2[] 		m_vOriginal = new Vector2[]{ Vector2.zero ,Vector2.zero ,Vector2.zero };
 	private Vector2 		m_vOriginalScroll = Vector2.zero;
 	
 	
@@ -28,9 +28,9 @@ public class BackgroundScroll : TouchHandler
 	
 	private bool m_bCancelTouch;
 		
-	private Vector3 m_vScrollEquation(int i, Vector2 position)
+	private Vector3 ScrollEquation(int i, Vector2 position)
 	{
-		Vector2 vScroll = (Vector2.Min(Vector2.Max(m_fOriginal[i] - Vector2.Scale(m_vOriginalScroll - position, m_fScrollSpeed[i]), m_vBottomRightBounds[i]),m_vTopLeftBounds[i]));
+		Vector2 vScroll = (Vector2.Min(Vector2.Max(m_vOriginal[i] - Vector2.Scale(m_vOriginalScroll - position, m_fScrollSpeed[i]), m_vBottomRightBounds[i]),m_vTopLeftBounds[i]));
 		
 		return new Vector3(vScroll.x,vScroll.y,m_zPos[i]);
 	}
@@ -52,7 +52,7 @@ public class BackgroundScroll : TouchHandler
 			{
 				for(int i =0;i<m_ScrollingLayers.Length;i++)
 				{
-					m_fOriginal[i] = m_ScrollingLayers[i].transform.position;
+					m_vOriginal[i] = m_ScrollingLayers[i].transform.position;
 				}
 				m_iFingerId = iFingerId;
 				m_bVelocity = false;
@@ -81,7 +81,7 @@ public class BackgroundScroll : TouchHandler
 				{
 					for(int i =0;i<m_ScrollingLayers.Length;i++)
 					{
-						m_ScrollingLayers[i].transform.position = m_vScrollEquation(i,  position );	
+						m_ScrollingLayers[i].transform.position = ScrollEquation(i,  position );	
 					}
 				}
 			}
@@ -115,7 +115,7 @@ public class BackgroundScroll : TouchHandler
 			
 			for(int i =0;i<m_ScrollingLayers.Length;i++)
 			{
-				m_ScrollingLayers[i].transform.position = m_vScrollEquation(i,m_vLastPosition );
+				m_ScrollingLayers[i].transform.position = ScrollEquation(i,m_vLastPosition );
 			}
 			
 			m_vVelocity *= m_VelocityDecay;

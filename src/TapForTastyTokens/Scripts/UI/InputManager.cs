@@ -157,11 +157,11 @@ public class InputManager : MonoBehaviour
 
         if (m_bInputEnabled)
         {
-            bool fb = true;
+            bool bUseMouse = true;
             
             foreach (Touch touch in Input.touches)
             {
-                fb = false;
+                bUseMouse = false;
                 if (m_ModalTouchHandlers.Count > 0)
                 {
                     // modal touch handlers
@@ -188,7 +188,7 @@ public class InputManager : MonoBehaviour
                     break;
             }
 
-            if (fb)
+            if (bUseMouse)
             {
                 if (Input.GetMouseButtonDown(0))
                 {
@@ -203,7 +203,7 @@ public class InputManager : MonoBehaviour
                         // modal touch handlers
                         foreach (TouchHandler th in m_ModalTouchHandlers)
                         {
-                            th.HandleTouch(11, TouchPhase.Began, (Vector2)Input.mousePosition, m_iTapCount);
+                            th.HandleTouch(11, TouchPhase.Began, Input.mousePosition, m_iTapCount);
                         }
                     }
                     else
@@ -211,7 +211,7 @@ public class InputManager : MonoBehaviour
                         // regular touch handlers hander
                         foreach (TouchHandler th in m_TouchHandlers)
                         {
-                            if (th.HandleTouch(11, TouchPhase.Began, (Vector2)Input.mousePosition, m_iTapCount))
+                            if (th.HandleTouch(11, TouchPhase.Began, Input.mousePosition, m_iTapCount))
                                 break;
                         }
                     }
@@ -223,7 +223,7 @@ public class InputManager : MonoBehaviour
                         // modal touch handlers
                         foreach (TouchHandler th in m_ModalTouchHandlers)
                         {
-                            th.HandleTouch(11, TouchPhase.Ended, (Vector2)Input.mousePosition, m_iTapCount);
+                            th.HandleTouch(11, TouchPhase.Ended, Input.mousePosition, m_iTapCount);
                         }
                     }
                     else
@@ -231,7 +231,7 @@ public class InputManager : MonoBehaviour
                         // regular touch handlers hander
                         foreach (TouchHandler th in m_TouchHandlers)
                         {
-                            if (th.HandleTouch(11, TouchPhase.Ended, (Vector2)Input.mousePosition, m_iTapCount))
+                            if (th.HandleTouch(11, TouchPhase.Ended, Input.mousePosition, m_iTapCount))
                                 break;
                         }
                     }
@@ -243,7 +243,7 @@ public class InputManager : MonoBehaviour
                         // modal touch handlers
                         foreach (TouchHandler th in m_ModalTouchHandlers)
                         {
-                            th.HandleTouch(11, TouchPhase.Moved, (Vector2)Input.mousePosition, m_iTapCount);
+                            th.HandleTouch(11, TouchPhase.Moved, Input.mousePosition, m_iTapCount);
                         }
                     }
                     else
@@ -251,7 +251,7 @@ public class InputManager : MonoBehaviour
                         // regular touch handlers hander
                         foreach (TouchHandler th in m_TouchHandlers)
                         {
-                            if (th.HandleTouch(11, TouchPhase.Moved, (Vector2)Input.mousePosition, m_iTapCount))
+                            if (th.HandleTouch(11, TouchPhase.Moved, Input.mousePosition, m_iTapCount))
                                 break;
                         }
                     }

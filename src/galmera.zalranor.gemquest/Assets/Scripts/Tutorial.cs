@@ -274,13 +274,13 @@ public class Tutorial : GalmeraBehaviour
 
                 for(int i = 0; i < m_vItemsBehindClutterPosition.Length; i++)
                 {
-                    GameObject p9aItem = Instantiate(m_TutorialItemPrefab) as GameObject;
-                    p9aItem.transform.localPosition = m_vItemsBehindClutterPosition[i];
-                    p9aItem.collider.enabled = false;
-                    TutorialItem p9aItemClass = p9aItem.GetComponent<TutorialItem>();
-                    p9aItemClass.m_ItemType = TutorialItemTypes.Item_lvl1;
-                    p9aItemClass.m_TutorialPhase = TutorialPhase.Phase9a_Teleport;
-                    p9aItemClass.m_Points = 5;
+                    GameObject p8aItem = Instantiate(m_TutorialItemPrefab) as GameObject;
+                    p8aItem.transform.localPosition = m_vItemsBehindClutterPosition[i];
+                    p8aItem.collider.enabled = false;
+                    TutorialItem p8aItemClass = p8aItem.GetComponent<TutorialItem>();
+                    p8aItemClass.m_ItemType = TutorialItemTypes.Item_lvl1;
+                    p8aItemClass.m_TutorialPhase = TutorialPhase.Phase9a_Teleport;
+                    p8aItemClass.m_Points = 5;
                 }
 
                 GameObject p8b = Instantiate(m_TutorialItemPrefab) as GameObject;

@@ -136,10 +136,10 @@ public class EggipedeItem : TouchHandler
 
     public void SetDragging(bool enabled)
     {
-        Vector3 vForward = m_OriginalScale;
+        Vector3 vScale = m_OriginalScale;
         if(enabled)
-            vForward *= 1.5f;
-        transform.localScale = vForward;
+            vScale *= 1.5f;
+        transform.localScale = vScale;
     }
 
     private void OnBreakGems()

@@ -8,7 +8,7 @@ public class UFOItem : TouchHandler
 	public GameObject m_Break = null;
 	public Color m_cBreakColor;
 	public float m_Points = 1f;
-	private bool ItemSoundPlayed = true;
+	private bool m_bPlayBreakSound = true;
 	private MeshRenderer m_MeshRenderer = null;
 	private float m_FallRate = 0.75f;
 	private float[] m_fItemUVs = new float[5] {0f, 0.2f, 0.4f, 0.6f, 0.8f};
@@ -40,38 +40,38 @@ public class UFOItem : TouchHandler
 				m_cBreakColor = Color.green;	
 				renderer.material.SetTextureOffset("_MainTex", new Vector2(m_fItemUVs[0], LevelManager.Instance.m_LevelInfo[LevelManager.Instance.CurrentLevel].m_fItemUV));
 				m_Points = LevelManager.Instance.m_LevelInfo[LevelManager.Instance.CurrentLevel].m_fItemPoints[0];
-			return "" + resourcesDir + "ItemIcons/allitems" + "";
+			return resourcesDir + "ItemIcons/allitems";
 
 		case UFOItemTypes.Item_10pt:		
 				m_cBreakColor = new Color(203.0f / 255.0f, 0, 135.0f / 255.0f, 1.0f);
 				renderer.material.SetTextureOffset("_MainTex", new Vector2(m_fItemUVs[1], LevelManager.Instance.m_LevelInfo[LevelManager.Instance.CurrentLevel].m_fItemUV));
 				m_Points = LevelManager.Instance.m_LevelInfo[LevelManager.Instance.CurrentLevel].m_fItemPoints[1];
-			return "" + resourcesDir + "ItemIcons/allitems" + "";				
+			return resourcesDir + "ItemIcons/allitems";				
 
 		case UFOItemTypes.Item_25pt:		
 				m_cBreakColor = new Color(203.0f / 255.0f, 119.0f / 255.0f, 0, 1.0f);
 				renderer.material.SetTextureOffset("_MainTex", new Vector2(m_fItemUVs[2], LevelManager.Instance.m_LevelInfo[LevelManager.Instance.CurrentLevel].m_fItemUV));
 				m_Points = LevelManager.Instance.m_LevelInfo[LevelManager.Instance.CurrentLevel].m_fItemPoints[2];
-			return "" + resourcesDir + "ItemIcons/allitems" + "";	
+			return resourcesDir + "ItemIcons/allitems";	
 			
 		case UFOItemTypes.Item_50pt:	
 				m_cBreakColor = new Color(203.0f / 255.0f, 0, 0, 1.0f);
 				renderer.material.SetTextureOffset("_MainTex", new Vector2(m_fItemUVs[3], LevelManager.Instance.m_LevelInfo[LevelManager.Instance.CurrentLevel].m_fItemUV));
 				m_Points = LevelManager.Instance.m_LevelInfo[LevelManager.Instance.CurrentLevel].m_fItemPoints[3];
-			return "" + resourcesDir + "ItemIcons/allitems" + "";	
+			return resourcesDir + "ItemIcons/allitems";	
 			
 		case UFOItemTypes.Item_100pt:
 				m_cBreakColor = new Color(0, 220.0f / 255.0f, 1, 1.0f);
 				renderer.material.SetTextureOffset("_MainTex", new Vector2(m_fItemUVs[4], LevelManager.Instance.m_LevelInfo[LevelManager.Instance.CurrentLevel].m_fItemUV));
 				m_Points = LevelManager.Instance.m_LevelInfo[LevelManager.Instance.CurrentLevel].m_fItemPoints[4];
-			return "" + resourcesDir + "ItemIcons/allitems" + "";
+			return resourcesDir + "ItemIcons/allitems";
 			
 		case UFOItemTypes.Item_Amulet:
 				m_cBreakColor = Color.white;
 				renderer.material.SetTextureScale("_MainTex", new Vector2(1.0f, 1.0f));
 				renderer.material.SetTextureOffset("_MainTex", Vector2.zero);
 				m_Points = 0;
-			return "" + resourcesDir + "ItemIcons/amulet" + "";
+			return resourcesDir + "ItemIcons/amulet";
 			
 		default:
 			return resourcesDir;
@@ -80,7 +80,7 @@ public class UFOItem : TouchHandler
 	
 	private void DestroyItem()
 	{
-		ItemSoundPlayed = true;
+		m_bPlayBreakSound = true;
 		Destroy(gameObject);
 	}
 	
@@ -105,10 +105,10 @@ public class UFOItem : TouchHandler
 				m_Break.particleEmitter.emit = true;
 				Invoke("DestroyItem", m_Break.particleEmitter.maxEnergy);
 				
-				if(ItemSoundPlayed)
+				if(m_bPlayBreakSound)
 				{
 					AudioManager.Instance.PlayOneShot("eggbreak");
-					ItemSoundPlayed = false;
+					m_bPlayBreakSound = false;
 					Messenger.Broadcast("MissedOne");
 				}
 			}

@@ -112,15 +112,15 @@ public class ItemGroup : TouchHandler {
         if(itemDesc.m_NumberOfItems < 0 || itemDesc.m_NumberOfItemsSpawned < itemDesc.m_NumberOfItems) {
             ++itemDesc.m_NumberOfItemsSpawned;
 
-            Vector3 index = Random.insideUnitSphere;
-            index.x = (index.x * m_Bounds[1].x) + m_Bounds[0].x;
-            index.y = (index.y * m_Bounds[1].y) + m_Bounds[0].y;
-            index.z = (index.z * m_Bounds[1].z) + m_Bounds[0].z;
+            Vector3 position = Random.insideUnitSphere;
+            position.x = (position.x * m_Bounds[1].x) + m_Bounds[0].x;
+            position.y = (position.y * m_Bounds[1].y) + m_Bounds[0].y;
+            position.z = (position.z * m_Bounds[1].z) + m_Bounds[0].z;
 
             // Spawn our item in
             GameObject newItem = Instantiate(itemDesc.m_ItemPrefab) as GameObject;
             newItem.transform.parent = transform;
-            newItem.transform.localPosition = index;
+            newItem.transform.localPosition = position;
             newItem.transform.localScale = itemDesc.m_ItemPrefab.transform.localScale;
             newItem.GetComponent<Item>().SetFadeIn(m_FadeInRate);
 
@@ -130,7 +130,7 @@ public class ItemGroup : TouchHandler {
                 newItem.GetComponent<Item>().IsHidden = true;
                 GameObject newClutter = Instantiate(m_ClutterItem) as GameObject;
                 newClutter.transform.parent = transform;
-                newClutter.transform.localPosition = new Vector3(index.x, index.y, index.z);
+                newClutter.transform.localPosition = position;
                 newClutter.transform.localScale = m_ClutterItem.transform.localScale;
                 newClutter.GetComponentInChildren<ClutterItem>().m_ObjectUnder = newItem;
                 m_aClutterItems.Add(newClutter);
