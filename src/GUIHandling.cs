@@ -362,7 +362,7 @@ public class GUIHandling : MonoBehaviour
 
         AudioManager.Instance.PlayOneShot("Mastered/Nog_Launch");
 
-        Destroy(nogLaunched, nogLaunched.GetComponentInChildren<Animation>().animation.clip.length); // destroy after finished
+        Destroy(nogLaunched, nogLaunched.GetComponentInChildren<Animation>().clip.length); // destroy after finished
     }
 
     void BringInSpinWheel()
@@ -504,7 +504,7 @@ public class GUIHandling : MonoBehaviour
 
         AudioManager.Instance.PlayOneShot("Mastered/Nog_Launch");
 
-        Destroy(nogLaunched, nogLaunched.GetComponentInChildren<Animation>().animation.clip.length); // destroy after finished
+        Destroy(nogLaunched, nogLaunched.GetComponentInChildren<Animation>().clip.length); // destroy after finished
     }
 
     void RestartMap()

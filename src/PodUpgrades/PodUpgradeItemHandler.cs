@@ -35,7 +35,7 @@ public class PodUpgradeItemHandler : MonoBehaviour
 		m_Icon.SetTexture(info.m_ShipBehind);
 		if(info.m_Status < 0)
 		{
-			m_Button.Text = info.m_Cost > 0 ? info.m_Cost.ToString() : info.m_Cost < 0 ? "Free" : "Free";
+			m_Button.Text = info.m_Cost > 0 ? info.m_Cost.ToString() : "Free";
 			m_Button.spriteText.Color = Color.white;
 			m_IconFront.SetTexture(m_IconLocked);
 		}

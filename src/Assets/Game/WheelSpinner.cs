@@ -143,7 +143,7 @@ public class WheelSpinner : TouchHandler
     
     private void HandlePrizes()
     {
-		int total = Mathf.RoundToInt((float)m_iCoinPrize * m_fMultiplierPrize);
+		int total = Mathf.RoundToInt(m_iCoinPrize * m_fMultiplierPrize);
 		
 		if (total >= 900)
 		{
@@ -153,7 +153,7 @@ public class WheelSpinner : TouchHandler
 		m_iTotalCoinsWon += total;
 		
 		string s = m_iCoinPrize.ToString()+" x "+m_fMultiplierPrize.ToString()+" = ";
-		m_FinalPrizeEquation.Text = m_FinalPrizeEquation.Text = s;
+		m_FinalPrizeEquation.Text = s;
 		m_FinalPrizeAmount.Text = total.ToString();
 		m_CoinsWonLabel.Text = m_iTotalCoinsWon.ToString();
 
@@ -257,7 +257,7 @@ public class WheelSpinner : TouchHandler
 		
 		
 		string s = m_iCoinPrize.ToString()+" x "+m_fMultiplierPrize.ToString()+" = ";
-		m_FinalPrizeEquation.Text = m_FinalPrizeEquation.Text = s;
+		m_FinalPrizeEquation.Text = s;
 		
 		string eventName = "SpinWheelMultiplier:";
 		
@@ -324,8 +324,8 @@ public class WheelSpinner : TouchHandler
 		{
 			m_fCountDownLerp += Time.deltaTime/4.666f;
 			
-			m_fSpinLerpValue = Mathf.Lerp((float)m_iTotalCoinsWon, 0f, m_fCountDownLerp);
-			m_fCoinLerpValue = Mathf.Lerp((float)LevelManager.Instance.CurrentCoins, (float)(LevelManager.Instance.CurrentCoins+m_iTotalCoinsWon), m_fCountDownLerp);
+			m_fSpinLerpValue = Mathf.Lerp(m_iTotalCoinsWon, 0f, m_fCountDownLerp);
+			m_fCoinLerpValue = Mathf.Lerp(LevelManager.Instance.CurrentCoins, LevelManager.Instance.CurrentCoins+m_iTotalCoinsWon, m_fCountDownLerp);
 			
 			m_fSpinLerpValue = Mathf.RoundToInt(m_fSpinLerpValue);
 			m_fCoinLerpValue = Mathf.RoundToInt(m_fCoinLerpValue);

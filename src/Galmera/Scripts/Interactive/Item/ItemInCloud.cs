@@ -6,8 +6,6 @@ public class ItemInCloud : GalmeraBehaviour {
 
     private float m_fCloudSpeed;
 
-    public ItemInCloud() {
-    }
     #region Private Functions
     private void DestroySelf()
     {
